@@ -1,0 +1,32 @@
+using System;
+using System.Runtime.CompilerServices;
+using Aspose.Pdf;
+
+namespace PdfConvertor
+{
+	internal class PdfToXML
+	{
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		public static int Convert(string input, string password, string output, int nStart, int nEnd)
+		{
+			int result = 0;
+			try
+			{
+				Document document = new Document(input, password);
+				Document document2 = new Document();
+				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= num; i++)
+				{
+					document2.Pages.Add(document.Pages[i]);
+				}
+				document2.Save(output, SaveFormat.MobiXml);
+			}
+			catch (Exception ex)
+			{
+				Console.WriteLine(ex.Message);
+				result = -1;
+			}
+			return result;
+		}
+	}
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Text.RegularExpressions;
+using System.IO;
+using System.Runtime.CompilerServices;
+
+namespace PdfConvertor
+{
+    class Program
+    {
+        public static StatusFile sf = new StatusFile();
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static bool checkPath(string s)
+        {
+            var regex = new Regex(@"^([a-zA-Z]\:)?([\/]\w+)+(\.\w+)+$");
+            var match = regex.Match(s);
+            if (!match.Success)
+            {
+                return false;
+            }
+            return true;
+        }
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void Main(string[] args)
+        {
+            AsposeLicense.SetPdfLicense();
+            string strhash = args[0].ToLower();
+            int salt = 12476 + 7113 * DateTime.Now.Hour + 77 * DateTime.Now.Minute;
+            string hash = MD5.EncryptMD5(salt.ToString()).ToLower();
+            if (hash.Equals(strhash))
+            {
+                string input = args[1];
+                string output = args[2];
+                string outputext = args[3];
+                int startpage = Convert.ToInt32(args[6]);
+                int endpage = Convert.ToInt32(args[7]);
+                int thres = Convert.ToInt32(args[4]);
+                int A4height = Convert.ToInt32(args[5]);
+                string imgfmt = args[8];
+                bool aspose = args[9] == "1";
+                imgfmt = imgfmt.ToLower();
+
+                if (!File.Exists(input))
+                {
+                    Console.WriteLine(input + "文件不存在！");
+                    Console.WriteLine(0);
+                    return;
+                }
+                string inputext = Path.GetExtension(input).ToLower();
+                string outext = Path.GetExtension(outputext).ToLower();
+
+                try
+                {
+
+                if (inputext.Equals(".pdf"))
+                {
+                    AsposeLicense.SetPdfLicense();
+                    if (outext.Equals(".doc") || outext.Equals(".docx") || outext.Equals(".rtf"))
+                    {
+                        if (aspose)
+                            PDFToDoc.Convert(input, output, outputext, startpage, endpage);
+                        else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, outext.Remove(0, 1));
+                    }
+                    else if (outext.Equals(".xls") || outext.Equals(".xlsx"))
+                    {
+                        if (aspose)
+                            PdfToXLS.Convert(input, output, outputext, startpage, endpage);
+                        else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, "xlsx");
+                    }
+                    else if (outext.Equals(".xps"))
+                    {
+                        PdfToXPS.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".ppt") || outext.Equals(".pptx"))
+                    {
+                        PdfToPPT.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".xml"))
+                    {
+                        PdfToXML.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".svg"))
+                    {
+                        PdfToSVG.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".txt"))
+                    {
+                        PdfToTxt.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".epub"))
+                    {
+                        PdfToEPUB.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".pdfa"))
+                    {
+                        PdfToPDFA.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".html"))
+                    {
+                        PdfToHTML.Convert(input, output, outputext, startpage, endpage);
+                    }
+                    else if (outext.Equals(".pdf"))
+                    {
+                        ShrinkImages.Convert(input, output, outputext, startpage, endpage, thres, A4height);
+                    }
+                    else if (imgfmt.Equals("jpg") || imgfmt.Equals("png") || imgfmt.Equals("bmp") || imgfmt.Equals("gif") || imgfmt.Equals("tiff"))
+                    {
+                        if (aspose)
+                            PdfToImg.Convert(input, output, outputext, startpage, endpage, A4height, imgfmt);
+                        else SpireTransPDF.Convert2Img(input, output, outputext, startpage, endpage, A4height, imgfmt);
+                    }
+                }
+                else if (inputext.Equals(".dwg"))
+                {
+                    AsposeLicense.SetCADLicense();
+                    CadExport.CadExportToPdf(input, outputext, 0, true, 500, 500);
+                }
+                else if (inputext.Equals(".epub"))
+                {
+                    AsposeLicense.SetPdfLicense();
+                    EPUBToPDF.Convert(input, outputext);
+                }
+                else
+                {
+                    OtherToPDF.Convert(input, outputext);
+                }
+                Console.WriteLine("Conversion Succeeds!");
+                Console.WriteLine(1);
+                }
+                catch
+                {
+                    Console.WriteLine("Conversion Fails!");
+                    Console.WriteLine(-1);
+                }
+            }
+        }
+    }
+}
