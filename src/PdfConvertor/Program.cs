@@ -102,7 +102,7 @@ namespace PdfConvertor
                     {
                         ShrinkImages.Convert(input, output, outputext, startpage, endpage, thres, A4height);
                     }
-                    else if (imgfmt.Equals("jpg") || imgfmt.Equals("png") || imgfmt.Equals("bmp") || imgfmt.Equals("gif") || imgfmt.Equals("tiff"))
+                    else if (imgfmt.Equals("jpg") || imgfmt.Equals("png") || imgfmt.Equals("bmp") || imgfmt.Equals("gif") || imgfmt.Equals("tif"))
                     {
                         if (aspose)
                             PdfToImg.Convert(input, output, outputext, startpage, endpage, A4height, imgfmt);

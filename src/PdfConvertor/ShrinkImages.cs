@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using Aspose.Pdf;
 using Aspose.Pdf.Optimization;
+using PDFRuntime;
 
 namespace PdfConvertor
 {

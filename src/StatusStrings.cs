@@ -1,0 +1,6 @@
+internal class StatusStrings
+{
+    public const string Separator = "|";
+
+    public const string DefaultImgResolution = "150";
+}
