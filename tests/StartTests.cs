@@ -32,6 +32,7 @@ namespace PdfConvertor.Tests
                 Assert.True(printed.Contains("The licence can't be decrypted"), printed);
             }
             Assert.False(File.Exists(output));
+            Directory.Delete(dir, true);
         }
     }
 }
