@@ -16,12 +16,8 @@ using Stubs;
 
 namespace Aspose.CAD
 {
-    public class License
+    public class License : RefusingLicense
     {
-        public void SetLicense(Stream stream)
-        {
-            throw new InvalidOperationException("Aspose.CAD stand-in: no licence is accepted.");
-        }
     }
 
     public struct Color

@@ -2,18 +2,12 @@
  * Stand-ins for Aspose.Words, Aspose.Cells and Aspose.Slides, which need a paid licence: only the
  * members the program calls. Saving as PDF hands the file to LibreOffice; License always refuses.
  */
-using System;
-using System.IO;
 using Stubs;
 
 namespace Aspose.Words
 {
-    public class License
+    public class License : RefusingLicense
     {
-        public void SetLicense(Stream stream)
-        {
-            throw new InvalidOperationException("Aspose.Words stand-in: no licence is accepted.");
-        }
     }
 
     public enum SaveFormat
@@ -21,30 +15,23 @@ namespace Aspose.Words
         Pdf
     }
 
-    public class Document
+    public class Document : OfficeFile
     {
-        private readonly string path;
-
-        public Document(string path)
+        public Document(string path) : base(path, "writer_pdf_Export")
         {
-            this.path = Tools.Native(path);
         }
 
         public void Save(string output, SaveFormat format)
         {
-            Tools.Office(path, "pdf:writer_pdf_Export", output);
+            SaveAsPdf(output);
         }
     }
 }
 
 namespace Aspose.Cells
 {
-    public class License
+    public class License : RefusingLicense
     {
-        public void SetLicense(Stream stream)
-        {
-            throw new InvalidOperationException("Aspose.Cells stand-in: no licence is accepted.");
-        }
     }
 
     public enum SaveFormat
@@ -52,44 +39,34 @@ namespace Aspose.Cells
         Pdf
     }
 
-    public class Workbook
+    public class Workbook : OfficeFile
     {
-        private readonly string path;
-
-        public Workbook(string path)
+        public Workbook(string path) : base(path, "calc_pdf_Export")
         {
-            this.path = Tools.Native(path);
         }
 
         public void Save(string output, SaveFormat format)
         {
-            Tools.Office(path, "pdf:calc_pdf_Export", output);
+            SaveAsPdf(output);
         }
     }
 }
 
 namespace Aspose.Slides
 {
-    public class License
+    public class License : RefusingLicense
     {
-        public void SetLicense(Stream stream)
-        {
-            throw new InvalidOperationException("Aspose.Slides stand-in: no licence is accepted.");
-        }
     }
 
-    public class Presentation
+    public class Presentation : OfficeFile
     {
-        private readonly string path;
-
-        public Presentation(string path)
+        public Presentation(string path) : base(path, "impress_pdf_Export")
         {
-            this.path = Tools.Native(path);
         }
 
         public void Save(string output, Export.SaveFormat format)
         {
-            Tools.Office(path, "pdf:impress_pdf_Export", output);
+            SaveAsPdf(output);
         }
     }
 }

@@ -7,17 +7,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Text;
+using System.Xml.Linq;
 using Stubs;
 
 namespace Aspose.Pdf
 {
-    public class License
+    public class License : RefusingLicense
     {
-        public void SetLicense(Stream stream)
-        {
-            throw new InvalidOperationException("Aspose.Pdf stand-in: no licence is accepted.");
-        }
     }
 
     public class Page
@@ -197,9 +196,37 @@ namespace Aspose.Pdf
 
     public class EpubLoadOptions
     {
+        // The spine's XHTML, in order, joined into one HTML page that LibreOffice makes a PDF of.
         internal string Load(string path)
         {
-            throw new NotSupportedException();
+            var body = new StringBuilder();
+            using (ZipArchive book = ZipFile.OpenRead(path))
+            {
+                XNamespace container = "urn:oasis:names:tc:opendocument:xmlns:container";
+                string opfPath = (string)Read(book, "META-INF/container.xml").Descendants(container + "rootfile").First().Attribute("full-path");
+                XDocument opf = Read(book, opfPath);
+                XNamespace ns = opf.Root.Name.Namespace;
+                string folder = opfPath.Contains("/") ? opfPath.Substring(0, opfPath.LastIndexOf('/') + 1) : "";
+                var manifest = opf.Descendants(ns + "item").ToDictionary(i => (string)i.Attribute("id"), i => (string)i.Attribute("href"));
+                foreach (XElement item in opf.Descendants(ns + "itemref"))
+                {
+                    XElement chapter = Read(book, folder + Uri.UnescapeDataString(manifest[(string)item.Attribute("idref")])).Root;
+                    XElement content = chapter.Elements().FirstOrDefault(e => e.Name.LocalName == "body") ?? chapter;
+                    foreach (XElement element in content.Elements())
+                        body.Append(element.ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
+                }
+            }
+            string html = Path.Combine(Tools.TempDir(), "book.html");
+            File.WriteAllText(html, "<html><head><meta charset=\"utf-8\"/></head><body>" + body + "</body></html>");
+            string pdf = Tools.TempFile(".pdf");
+            Tools.Office(html, "pdf:writer_pdf_Export", pdf, "HTML (StarWriter)");
+            return pdf;
+        }
+
+        private static XDocument Read(ZipArchive book, string name)
+        {
+            using (Stream stream = book.GetEntry(name).Open())
+                return XDocument.Load(stream);
         }
     }
 

@@ -58,17 +58,14 @@ namespace Microsoft.Office.Interop.Word
             ref object writePasswordTemplate, ref object format, ref object encoding, ref object visible,
             ref object openAndRepair, ref object documentDirection, ref object noEncodingDialog, ref object xmlTransform)
         {
-            return new Document(Tools.Native((string)fileName));
+            return new Document((string)fileName);
         }
     }
 
-    public class Document
+    public class Document : OfficeFile
     {
-        private readonly string path;
-
-        internal Document(string path)
+        internal Document(string path) : base(path, "writer_pdf_Export")
         {
-            this.path = path;
         }
 
         public void Activate()
@@ -81,7 +78,7 @@ namespace Microsoft.Office.Interop.Word
             ref object saveNativePictureFormat, ref object saveFormsData, ref object saveAsAOCELetter, ref object encoding,
             ref object insertLineBreaks, ref object allowSubstitutions, ref object lineEnding, ref object addBiDiMarks)
         {
-            Tools.Office(path, "pdf:writer_pdf_Export", (string)fileName);
+            SaveAsPdf(fileName);
         }
 
         public void Close(ref object saveChanges, ref object originalFormat, ref object routeDocument)
@@ -144,17 +141,14 @@ namespace Microsoft.Office.Interop.Excel
             object writeResPassword, object ignoreReadOnlyRecommended, object origin, object delimiter, object editable,
             object notify, object converter, object addToMru, object local, object corruptLoad)
         {
-            return new Workbook(Tools.Native(fileName));
+            return new Workbook(fileName);
         }
     }
 
-    public class Workbook
+    public class Workbook : OfficeFile
     {
-        private readonly string path;
-
-        internal Workbook(string path)
+        internal Workbook(string path) : base(path, "calc_pdf_Export")
         {
-            this.path = path;
         }
 
         public void Activate()
@@ -166,13 +160,13 @@ namespace Microsoft.Office.Interop.Excel
             object readOnlyRecommended, object createBackup, XlSaveAsAccessMode accessMode, object conflictResolution,
             object addToMru, object textCodepage, object textVisualLayout, object local)
         {
-            Tools.Office(path, "pdf:calc_pdf_Export", (string)fileName);
+            SaveAsPdf(fileName);
         }
 
         public void ExportAsFixedFormat(XlFixedFormatType type, object fileName, object quality, object includeDocProperties,
             object ignorePrintAreas, object from, object to, object openAfterPublish, object fixedFormatExtClassPtr)
         {
-            Tools.Office(path, "pdf:calc_pdf_Export", (string)fileName);
+            SaveAsPdf(fileName);
         }
 
         public void Close(object saveChanges, object fileName, object routeWorkbook)
@@ -232,17 +226,14 @@ namespace Microsoft.Office.Interop.PowerPoint
     {
         public Presentation Open(string fileName, MsoTriState readOnly, MsoTriState untitled, MsoTriState withWindow)
         {
-            return new Presentation(Tools.Native(fileName));
+            return new Presentation(fileName);
         }
     }
 
-    public class Presentation
+    public class Presentation : OfficeFile
     {
-        private readonly string path;
-
-        internal Presentation(string path)
+        internal Presentation(string path) : base(path, "impress_pdf_Export")
         {
-            this.path = path;
         }
 
         public void ExportAsFixedFormat(string path, PpFixedFormatType fixedFormatType, PpFixedFormatIntent intent,
@@ -251,7 +242,7 @@ namespace Microsoft.Office.Interop.PowerPoint
             bool includeDocProperties, bool keepIRMSettings, bool docStructureTags, bool bitmapMissingFonts,
             bool useISO19005_1, object externalExporter)
         {
-            Tools.Office(this.path, "pdf:impress_pdf_Export", path);
+            SaveAsPdf(path);
         }
 
         public void Close()

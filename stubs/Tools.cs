@@ -129,4 +129,31 @@ namespace Stubs
             return Run("pdftotext", "-q", "-enc", "UTF-8", "-f", page.ToString(), "-l", page.ToString(), pdf, "-").TrimEnd('\f');
         }
     }
+
+    // The licence of each library stood in for: it refuses every licence.
+    public abstract class RefusingLicense
+    {
+        public void SetLicense(Stream stream)
+        {
+            throw new InvalidOperationException(GetType().Namespace + " stand-in: no licence is accepted.");
+        }
+    }
+
+    // An Office file that LibreOffice exports to PDF with the given export filter.
+    public abstract class OfficeFile
+    {
+        private readonly string path;
+        private readonly string export;
+
+        internal OfficeFile(string path, string export)
+        {
+            this.path = Tools.Native(path);
+            this.export = export;
+        }
+
+        internal void SaveAsPdf(object output)
+        {
+            Tools.Office(path, "pdf:" + export, (string)output);
+        }
+    }
 }
