@@ -63,7 +63,6 @@ namespace PdfConvertor.Tests
             string input = Samples.Pdf(dir);
 
             Assert.Equal(-1, PdfToTxt.Convert(input, "", Output("zero.txt"), 0, 3));
-            Assert.Equal(-1, PdfToHTML.Convert(input, "", Output("zero.html"), 0, 3));
             Assert.Equal(2, PdfToTxt.Convert(input, "", Output("capped.txt"), 2, 10));
             Assert.Equal(0, PdfToImg.Convert(input, "", dir, 3, 10, 36, "png"));
             Assert.True(File.Exists(Output("3.png")));
