@@ -106,15 +106,24 @@ namespace Stubs
         public static void Office(string input, string format, string output, string filter = null)
         {
             string dir = TempDir();
-            var args = new List<string> { "-env:UserInstallation=file://" + TempDir(), "--headless", "--convert-to", format, "--outdir", dir };
+            string profile = TempDir();
+            var args = new List<string> { "-env:UserInstallation=file://" + profile, "--headless", "--convert-to", format, "--outdir", dir };
             if (filter != null)
                 args.Add("--infilter=" + filter);
             args.Add(input);
-            Run("soffice", args.ToArray());
-            string[] made = Directory.GetFiles(dir);
-            if (made.Length == 0)
-                throw new InvalidOperationException("soffice could not convert " + Path.GetFileName(input) + " to " + format);
-            File.Copy(made[0], Native(output), true);
+            try
+            {
+                Run("soffice", args.ToArray());
+                string[] made = Directory.GetFiles(dir);
+                if (made.Length == 0)
+                    throw new InvalidOperationException("soffice could not convert " + Path.GetFileName(input) + " to " + format);
+                File.Copy(made[0], Native(output), true);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+                Directory.Delete(profile, true);
+            }
         }
 
         // Ghostscript draws one page of width by height points from PostScript, at 72 DPI for images.
