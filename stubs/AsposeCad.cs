@@ -22,11 +22,11 @@ namespace Aspose.CAD
 
     public struct Color
     {
-        public int R { get; private set; }
+        internal int R { get; private set; }
 
-        public int G { get; private set; }
+        internal int G { get; private set; }
 
-        public int B { get; private set; }
+        internal int B { get; private set; }
 
         public static Color FromArgb(int red, int green, int blue)
         {
@@ -68,7 +68,7 @@ namespace Aspose.CAD.FileFormats.Cad
 
     public class CadImage : Image
     {
-        public CadImage()
+        internal CadImage()
         {
             Styles = new List<CadStyleTableObject>();
         }

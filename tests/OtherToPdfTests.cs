@@ -9,20 +9,8 @@ using Xunit;
 namespace PdfConvertor.Tests
 {
     // The jobs whose input is no PDF: EPUB, DWG and Office files to PDF.
-    public class OtherToPdfTests : IDisposable
+    public class OtherToPdfTests : FolderTests
     {
-        private readonly string dir = Samples.Dir();
-
-        public void Dispose()
-        {
-            Directory.Delete(dir, true);
-        }
-
-        private string Output(string name)
-        {
-            return Path.Combine(dir, name);
-        }
-
         private static void Add(ZipArchive zip, string name, string text)
         {
             using (var writer = new StreamWriter(zip.CreateEntry(name).Open(), new UTF8Encoding(false)))

@@ -9,20 +9,8 @@ using Xunit;
 namespace PdfConvertor.Tests
 {
     // Each converter that Program.Main calls for a PDF input, on pages 2 to 3 of a 3-page PDF.
-    public class PdfConversionTests : IDisposable
+    public class PdfConversionTests : FolderTests
     {
-        private readonly string dir = Samples.Dir();
-
-        public void Dispose()
-        {
-            Directory.Delete(dir, true);
-        }
-
-        private string Output(string name)
-        {
-            return Path.Combine(dir, name);
-        }
-
         private static string[] Lines(string text)
         {
             return text.Split('\n', '\r', '\f').Select(line => line.Trim()).Where(line => line.Length > 0).ToArray();

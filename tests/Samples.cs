@@ -62,4 +62,20 @@ namespace PdfConvertor.Tests
             return Tools.Run(file, args);
         }
     }
+
+    // Tests that work in a folder of their own, removed after each test.
+    public abstract class FolderTests : IDisposable
+    {
+        protected readonly string dir = Samples.Dir();
+
+        public void Dispose()
+        {
+            Directory.Delete(dir, true);
+        }
+
+        protected string Output(string name)
+        {
+            return Path.Combine(dir, name);
+        }
+    }
 }
