@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Text;
 using System.Xml.Linq;
 using Stubs;
@@ -139,9 +140,9 @@ namespace Aspose.Pdf
         public void Save(string path, SaveFormat format)
         {
             if (format == SaveFormat.Html)
-                Tools.Run("pdftohtml", "-q", "-s", "-noframes", "-i", ToPdf(), Tools.Native(path));
+                Tools.Run("pdftohtml", "-q", "-s", "-noframes", ToPdf(), Tools.Native(path));
             else
-                Tools.Run("pdftohtml", "-q", "-xml", "-i", ToPdf(), Tools.Native(path));
+                Tools.Run("pdftohtml", "-q", "-xml", ToPdf(), Tools.Native(path));
         }
 
         // Ghostscript makes the PDF/A file; what it reports goes to the log file.
@@ -216,10 +217,8 @@ namespace Aspose.Pdf
                         body.Append(element.ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
                 }
             }
-            string html = Path.Combine(Tools.TempDir(), "book.html");
-            File.WriteAllText(html, "<html><head><meta charset=\"utf-8\"/></head><body>" + body + "</body></html>");
             string pdf = Tools.TempFile(".pdf");
-            Tools.Office(html, "pdf:writer_pdf_Export", pdf, "HTML (StarWriter)");
+            Tools.WriterFromHtml(body.ToString(), "pdf:writer_pdf_Export", pdf);
             return pdf;
         }
 
@@ -250,9 +249,20 @@ namespace Aspose.Pdf
 
         public DocFormat Format { get; set; }
 
+        // Each page's text as paragraphs, every page after the first on a new page.
         internal override void Save(string pdf, string output)
         {
-            Tools.Office(pdf, Format == DocFormat.Doc ? "doc:MS Word 97" : "docx:MS Word 2007 XML", output, "writer_pdf_import");
+            var body = new StringBuilder();
+            for (int page = 1, count = Tools.PageCount(pdf); page <= count; page++)
+            {
+                string style = page > 1 ? " style=\"page-break-before: always\"" : "";
+                foreach (string line in Tools.PageText(pdf, page).TrimEnd().Split('\n'))
+                {
+                    body.Append("<p" + style + ">" + WebUtility.HtmlEncode(line.TrimEnd()) + "</p>");
+                    style = "";
+                }
+            }
+            Tools.WriterFromHtml(body.ToString(), Format == DocFormat.Doc ? "doc:MS Word 97" : "docx:MS Word 2007 XML", output);
         }
     }
 
@@ -305,9 +315,15 @@ namespace Aspose.Pdf
     {
         public bool CompressOutputToZipArchive { get; set; }
 
+        // The first page goes to the output file, each further page k beside it as name_k.svg.
         internal override void Save(string pdf, string output)
         {
-            Tools.Run("pdftocairo", "-q", "-svg", pdf, output);
+            for (int page = 1, count = Tools.PageCount(pdf); page <= count; page++)
+            {
+                string file = page == 1 ? output : Path.Combine(Path.GetDirectoryName(output),
+                    Path.GetFileNameWithoutExtension(output) + "_" + page + Path.GetExtension(output));
+                Tools.Run("pdftocairo", "-q", "-svg", "-f", page.ToString(), "-l", page.ToString(), pdf, file);
+            }
         }
     }
 

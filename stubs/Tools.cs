@@ -126,6 +126,14 @@ namespace Stubs
             }
         }
 
+        // An HTML page of the given body, converted by LibreOffice's Writer to the format.
+        public static void WriterFromHtml(string body, string format, string output)
+        {
+            string html = Path.Combine(TempDir(), "text.html");
+            File.WriteAllText(html, "<html><head><meta charset=\"utf-8\"/></head><body>" + body + "</body></html>");
+            Office(html, format, output, "HTML (StarWriter)");
+        }
+
         // Ghostscript draws one page of width by height points from PostScript, at 72 DPI for images.
         public static void DrawPage(string device, string output, float width, float height, string postscript)
         {

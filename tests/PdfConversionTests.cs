@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using Stubs;
 using Xunit;
 
 namespace PdfConvertor.Tests
@@ -58,13 +59,18 @@ namespace PdfConvertor.Tests
         }
 
         [Fact]
-        public void DocxHoldsTheChosenPagesText()
+        public void DocxHoldsEachChosenPageOnAPageOfItsOwn()
         {
             string output = Output("out.docx");
 
             Assert.Equal(0, PDFToDoc.Convert(Samples.Pdf(dir), "", output, 2, 3));
 
-            HoldsPagesTwoAndThree(Samples.ZipText(output, "word/document.xml"));
+            string pdf = Output("docx.pdf");
+            Tools.Office(output, "pdf", pdf);
+            Assert.Equal(2, Tools.PageCount(pdf));
+            Assert.Contains("Bravo two", Tools.PageText(pdf, 1));
+            Assert.DoesNotContain("Charlie three", Tools.PageText(pdf, 1));
+            Assert.Contains("Charlie three", Tools.PageText(pdf, 2));
         }
 
         [Fact]
@@ -120,8 +126,10 @@ namespace PdfConvertor.Tests
 
             // The text is drawn as glyphs: one use of a glyph a character of "Bravo two" and "Charlie three".
             XNamespace svg = "http://www.w3.org/2000/svg";
-            var pages = XDocument.Load(output).Descendants(svg + "page").ToList();
+            var pages = new[] { output, Output("out_2.svg") }.Select(XDocument.Load).ToList();
             Assert.Equal(new[] { 9, 13 }, pages.Select(page => page.Descendants(svg + "use").Count()));
+            Assert.Empty(pages.SelectMany(page => page.Descendants(svg + "pageSet")));
+            Assert.False(File.Exists(Output("out_3.svg")));
         }
 
         [Fact]
@@ -155,6 +163,11 @@ namespace PdfConvertor.Tests
             Assert.Equal(0, PdfToHTML.Convert(Samples.Pdf(dir), "", output, 2, 3));
 
             HoldsPagesTwoAndThree(File.ReadAllText(output));
+
+            string photo = Output("photo.html");
+            Assert.Equal(0, PdfToHTML.Convert(Samples.PhotoPdf(dir), "", photo, 1, 2));
+            string image = Regex.Match(File.ReadAllText(photo), "<img[^>]* src=\"([^\"]+)\"").Groups[1].Value;
+            Assert.True(File.Exists(Output(Path.GetFileName(image))), image);
         }
 
         [Fact]
