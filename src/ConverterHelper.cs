@@ -40,7 +40,7 @@ class ConverterHelper
                 System.Drawing.Image image = System.Drawing.Image.FromStream(stream);
 
                 Aspose.Pdf.Page currPage = newDocument.Pages.Add();
-                currPage.SetPageSize(image.Width, image.Height);
+                currPage.SetPageSize(image.Width * 72.0 / 300, image.Height * 72.0 / 300);
 
                 float imagePositionX = 0, imagePositionY = 0;
                 float imageWidth = image.Width, imageHeight = image.Height;
@@ -50,11 +50,13 @@ class ConverterHelper
                 resizeWidth = image.Width;
                 resizeHeight = image.Height;
                 padding = 0;
+                image.Dispose();
 
-                imageWidth = resizeWidth;
-                imageHeight = resizeHeight;
+                imageWidth = resizeWidth * 72f / 300;
+                imageHeight = resizeHeight * 72f / 300;
 
                 currPage.Resources.Images.Add(stream);
+                stream.Close();
 
                 currPage.Contents.Add(new Aspose.Pdf.Operators.GSave());
                 Aspose.Pdf.Rectangle rectangle = new Aspose.Pdf.Rectangle(imagePositionX, padding, imagePositionX + imageWidth, padding + imageHeight);

@@ -38,8 +38,8 @@ internal class OfficeConverter
     public Aspose.Slides.Presentation m_pre;
 
     /// <summary>
-    /// Total units of the source: Word pages, PowerPoint slides or Excel worksheets. It keeps its
-    /// previous value (0 on a fresh instance) when the extension matches no case.
+    /// Total units of the source: Word pages, PowerPoint slides or a workbook's PDF pages. It keeps
+    /// its previous value (0 on a fresh instance) when the extension matches no case.
     /// </summary>
     private int m_pageCounts;
 
@@ -160,7 +160,7 @@ internal class OfficeConverter
         {
             // The marker makes every later call stop at the guard above. The return below still
             // runs the finally block, so Word is closed.
-            System.IO.File.Create(m_sf.m_strTempPath + @"\end.txt");
+            System.IO.File.Create(m_sf.m_strTempPath + @"\end.txt").Close();
             m_sf.WriteLogFile("convert by office com has some exception...");
             m_sf.WriteLogFile(exp.ToString());
             m_sf.WriteLogFile("convert by office com, some exceptions is end. If some exceptions close worddocuments access...");
@@ -204,8 +204,8 @@ internal class OfficeConverter
     /// <summary>
     /// Converts a workbook through installed Excel, opening the original input path with the status
     /// password. Returns false when the editor status is close or any step throws. Returns true
-    /// only after both SaveAs and ExportAsFixedFormat have returned; both write the same output
-    /// path. Close and Quit sit inside the try, so they run only when no earlier step threw.
+    /// only after ExportAsFixedFormat has returned. Close and Quit run in the finally block, so
+    /// they run whether or not an earlier step threw.
     /// </summary>
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool excel2pdfByOfficeCom(String tempOutputFilePath)
@@ -215,12 +215,12 @@ internal class OfficeConverter
             return false;
         }
         short ret = -1;
+        Microsoft.Office.Interop.Excel.Application oXL = null;
+        Microsoft.Office.Interop.Excel.Workbook oWB = null;
+        // Type.Missing leaves each optional COM argument at its default.
+        object Nothing = System.Type.Missing;
         try
         {
-            Microsoft.Office.Interop.Excel.Application oXL = null;
-            Microsoft.Office.Interop.Excel.Workbook oWB = null;
-            // Type.Missing leaves each optional COM argument at its default.
-            object Nothing = System.Type.Missing;
             oXL = new Microsoft.Office.Interop.Excel.ApplicationClass();
             oXL.Visible = false;
             oXL.ScreenUpdating = false;
@@ -250,9 +250,6 @@ internal class OfficeConverter
             if (oWB != null)
             {
                 oWB.Activate();
-                object fileFormat = Microsoft.Office.Interop.Excel.XlFixedFormatType.xlTypePDF;
-                oWB.SaveAs(tempOutputFilePath, fileFormat, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing,
-           Microsoft.Office.Interop.Excel.XlSaveAsAccessMode.xlNoChange, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing, System.Type.Missing);
                 oWB.ExportAsFixedFormat(Microsoft.Office.Interop.Excel.XlFixedFormatType.xlTypePDF, tempOutputFilePath, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing, Nothing);
                 ret = 0;
                 m_sf.WriteLogFile("Convert ok of the Excel Workbook to PDF");
@@ -262,22 +259,31 @@ internal class OfficeConverter
                 m_sf.WriteLogFile("convert to pdf document error");
 
             }
-            if (oWB != null)
-            {
-                oWB.Close(Nothing, Nothing, Nothing);
-                releaseObject(oWB);
-            }
-            if (oXL != null)
-            {
-                oXL.Quit();
-                releaseObject(oXL);
-            }
-
         }
         catch (System.Exception exp)
         {
             m_sf.WriteLogFile(exp.ToString());
             return false;
+        }
+        finally
+        {
+            try
+            {
+                if (oWB != null)
+                {
+                    oWB.Close(Nothing, Nothing, Nothing);
+                    releaseObject(oWB);
+                }
+                if (oXL != null)
+                {
+                    oXL.Quit();
+                    releaseObject(oXL);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                m_sf.WriteLogFile(ex.ToString());
+            }
         }
         return ret == -1 ? false : true;
     }
@@ -295,11 +301,11 @@ internal class OfficeConverter
             return false;
         }
         short ret = -1;
+        Microsoft.Office.Interop.PowerPoint.Application oPPT = null;
+        Microsoft.Office.Interop.PowerPoint.Presentation oPre = null;
+        object Nothing = System.Type.Missing;
         try
         {
-            Microsoft.Office.Interop.PowerPoint.Application oPPT = null;
-            Microsoft.Office.Interop.PowerPoint.Presentation oPre = null;
-            object Nothing = System.Type.Missing;
 
             oPPT = new Microsoft.Office.Interop.PowerPoint.ApplicationClass();
             oPPT.ShowWindowsInTaskbar = Microsoft.Office.Core.MsoTriState.msoFalse;
@@ -323,20 +329,33 @@ internal class OfficeConverter
                 m_sf.WriteLogFile("Convert to PDF document errors");
 
             }
-            if (oPre != null)
-            {
-                oPre.Close();
-                releaseObject(oPre);
-                oPre = null;
-            }
-            oPPT.Quit();
-            releaseObject(oPPT);
-            oPPT = null;
         }
         catch (System.Exception exp)
         {
             m_sf.WriteLogFile(exp.ToString());
             return false;
+        }
+        finally
+        {
+            try
+            {
+                if (oPre != null)
+                {
+                    oPre.Close();
+                    releaseObject(oPre);
+                    oPre = null;
+                }
+                if (oPPT != null)
+                {
+                    oPPT.Quit();
+                    releaseObject(oPPT);
+                    oPPT = null;
+                }
+            }
+            catch (System.Exception ex)
+            {
+                m_sf.WriteLogFile(ex.ToString());
+            }
         }
         return ret == -1 ? false : true;
     }
@@ -443,9 +462,6 @@ internal class OfficeConverter
                     {
                         m_book = new Aspose.Cells.Workbook(m_sf.m_strInputFilePath);
                     }
-                    // For workbooks the unit count is the number of worksheets, not rendered PDF
-                    // pages.
-                    m_pageCounts = m_book.Worksheets.Count;
                     Aspose.Cells.PdfSaveOptions opt = new Aspose.Cells.PdfSaveOptions();
                     // Only the exact string YES enables each option; any other value, including
                     // lowercase yes, disables it.
@@ -466,6 +482,12 @@ internal class OfficeConverter
                         opt.OnePagePerSheet = false;
                     }
                     m_book.Save(output, opt);
+                    // A worksheet can render to several PDF pages, so the unit count is the
+                    // rendered PDF's page count, which the page selection below filters.
+                    using (Aspose.Pdf.Document pdf = new Aspose.Pdf.Document(output))
+                    {
+                        m_pageCounts = pdf.Pages.Count;
+                    }
                 }
                 break;
         }
@@ -484,6 +506,7 @@ internal class OfficeConverter
             Aspose.Pdf.Document pdf = new Aspose.Pdf.Document(output);
             ConverterHelper.AddImgWaterMark(pdf, str);
             pdf.Save(output);
+            pdf.Dispose();
         }
 
         // All units requested: the intermediate file becomes the output either unchanged or

@@ -74,6 +74,7 @@ class PdfCompress
             {
                 doc.Save(outputPath);
             }
+            doc.Dispose();
             return errInfo;
 
         }
@@ -120,11 +121,14 @@ class PdfCompress
         {
             doc.OptimizeResources(opt);
             doc.Save(outputPath);
-            doc.Dispose();
         }
         catch (Exception e)
         {
             errInfo = e.ToString();
+        }
+        finally
+        {
+            doc.Dispose();
         }
         return errInfo;
     }
@@ -159,9 +163,10 @@ class PdfCompress
                 Aspose.Pdf.Page pdfPage = doc.Pages.Add();
 
                 System.Drawing.Image image = System.Drawing.Image.FromStream(imgStream);
-                pdfPage.SetPageSize(image.Width, image.Height);
-                imageWidth = image.Width;
-                imageHeight = image.Height;
+                pdfPage.SetPageSize(image.Width * 72.0 / resolution, image.Height * 72.0 / resolution);
+                imageWidth = image.Width * 72.0 / resolution;
+                imageHeight = image.Height * 72.0 / resolution;
+                image.Dispose();
 
                 //Save updated stream 
                 pdfPage.Resources.Images.Add(imgStream);
@@ -250,6 +255,7 @@ class PdfCompress
             Aspose.Slides.Export.PdfOptions opti = new Aspose.Slides.Export.PdfOptions();
             opti.JpegQuality = (byte)jpegQuality;
             pres.Save(compressOutPath, Aspose.Slides.Export.SaveFormat.Pdf, opti);
+            pres.Dispose();
         }
         catch (Exception ex)
         {
@@ -422,6 +428,7 @@ class PdfCompress
                         }
                     }
                     OtherCompress(ref pdfDoc, sf, tempPath, ref compressPaths, onlyHasImg);
+                    pdfDoc.Dispose();
 
 
                     path = ChooseFirstMinSizeFile(compressPaths, fileSize);
@@ -484,14 +491,21 @@ class PdfCompress
                     {
                         //使用图片压缩方式
                         compressPath = System.IO.Path.Combine(tempPath, "Img.pdf");
-                        Pdf2ImgCompress(ref pdfDoc, System.Convert.ToInt32(sf.m_strImgQuality), compressPath);
-                        compressPaths.Add(compressPath);
+                        optInfo = Pdf2ImgCompress(ref pdfDoc, System.Convert.ToInt32(sf.m_strImgQuality), compressPath);
                     }
                     else
                     {
                         //转doc再压缩
                         compressPath = System.IO.Path.Combine(tempPath, "Doc.pdf");
-                        Pdf2DocCompress(ref pdfDoc, System.Convert.ToInt32(sf.m_strImgQuality), compressPath);
+                        optInfo = Pdf2DocCompress(ref pdfDoc, System.Convert.ToInt32(sf.m_strImgQuality), compressPath);
+                    }
+                    pdfDoc.Dispose();
+                    if (optInfo.Length > 0)
+                    {
+                        sf.WriteLogFile(optInfo);
+                    }
+                    else
+                    {
                         compressPaths.Add(compressPath);
                     }
                 }

@@ -9,17 +9,18 @@ internal class StatusFile
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool ReadStatusFile(string path, string md5)
     {
+        FileStream fileStream = null;
         try
         {
             if (File.Exists(path))
             {
-                var fileStream = new FileStream(path, FileMode.Open);
+                fileStream = new FileStream(path, FileMode.Open);
                 m_strSelfFilePath = path;
                 var array = new byte[fileStream.Length];
                 var num = 0;
                 do
                 {
-                    num += fileStream.Read(array, 0, (int) fileStream.Length);
+                    num += fileStream.Read(array, num, (int) fileStream.Length - num);
                 } while (num < fileStream.Length);
 
                 var @string = new UTF8Encoding().GetString(array);
@@ -117,6 +118,7 @@ internal class StatusFile
         }
         catch
         {
+            fileStream?.Close();
         }
 
         return false;
@@ -125,10 +127,11 @@ internal class StatusFile
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool WriteStatusFile()
     {
+        FileStream fileStream = null;
         try
         {
             var uTF8Encoding = new UTF8Encoding();
-            var fileStream = new FileStream(m_strSelfFilePath, FileMode.Open);
+            fileStream = new FileStream(m_strSelfFilePath, FileMode.Open);
             m_strErrorInfo = m_strErrorInfo.Replace("\\", "");
             m_strErrorInfo = m_strErrorInfo.Replace("\n", "");
             m_strErrorInfo = m_strErrorInfo.Replace("\r", " ");
@@ -162,6 +165,7 @@ internal class StatusFile
             fileStream.Seek(0L, SeekOrigin.Begin);
             var bytes = uTF8Encoding.GetBytes(s);
             fileStream.Write(bytes, 0, bytes.Length);
+            fileStream.SetLength(bytes.Length);
             fileStream.Flush();
             fileStream.Close();
             fileStream.Dispose();
@@ -169,6 +173,7 @@ internal class StatusFile
         }
         catch (Exception exception)
         {
+            fileStream?.Close();
             exception.ToString();
         }
 
