@@ -34,7 +34,7 @@ namespace Aspose.CAD
         }
     }
 
-    public class Image
+    public class Image : IDisposable
     {
         internal byte[] Data { get; set; }
 
@@ -54,6 +54,12 @@ namespace Aspose.CAD
         public void Save(string path, ImageOptionsBase options)
         {
             options.Write(Tools.Native(path));
+        }
+
+        // The drawing is held as bytes in memory: no file stays open.
+        public void Dispose()
+        {
+            Data = null;
         }
     }
 }

@@ -27,9 +27,9 @@ namespace Spire.Pdf
 {
     public enum FileFormat
     {
-        DOC,
         DOCX,
-        POSTSCRIPT
+        XPS,
+        PPTX
     }
 
     public class PdfPageBase
@@ -127,10 +127,12 @@ namespace Spire.Pdf
         public void SaveToFile(string path, FileFormat format)
         {
             string pdf = Pages.ToPdf();
-            if (format == FileFormat.POSTSCRIPT)
-                Tools.Run("pdftops", pdf, Tools.Native(path));
+            if (format == FileFormat.XPS)
+                Tools.Run("gs", "-q", "-dBATCH", "-dNOPAUSE", "-sDEVICE=xpswrite", "-o", Tools.Native(path), pdf);
+            else if (format == FileFormat.PPTX)
+                Tools.Office(pdf, "pptx:Impress MS PowerPoint 2007 XML", path, "impress_pdf_import");
             else
-                Tools.Office(pdf, format == FileFormat.DOC ? "doc:MS Word 97" : "docx:MS Word 2007 XML", path, "writer_pdf_import");
+                Tools.Office(pdf, "docx:MS Word 2007 XML", path, "writer_pdf_import");
         }
 
         public Image SaveAsImage(int index, int dpiX, int dpiY)

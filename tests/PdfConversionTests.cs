@@ -43,6 +43,7 @@ namespace PdfConvertor.Tests
             Samples.Run("qpdf", "--encrypt", "user", "owner", "256", "--", Samples.Pdf(dir), encrypted);
 
             Assert.Equal(-1, PdfToTxt.Convert(encrypted, "wrong", Output("out.txt"), 1, 3));
+            Assert.Equal(-1, ShrinkImages.Convert(encrypted, "wrong", Output("small.pdf"), 1, 3, 50, 75));
             Assert.Equal(3, PdfToTxt.Convert(encrypted, "user", Output("out.txt"), 1, 3));
         }
 
@@ -152,6 +153,7 @@ namespace PdfConvertor.Tests
             string pdf = File.ReadAllText(output);
             Assert.Matches("pdfaid:part=['\"]1['\"]", pdf);
             Assert.Matches("pdfaid:conformance=['\"]B['\"]", pdf);
+            Assert.Equal(2, Tools.PageCount(output));
             Assert.True(File.Exists(Output("out_PDFA.pdf")));
         }
 
@@ -180,6 +182,10 @@ namespace PdfConvertor.Tests
 
             Assert.True(new FileInfo(output).Length < new FileInfo(input).Length);
             Assert.Equal("2", Samples.Run("qpdf", "--show-npages", output).Trim());
+
+            Assert.Equal(1, ShrinkImages.Convert(input, "", output, 2, 2, 50, 75));
+            Assert.Equal(1, Tools.PageCount(output));
+            Assert.Contains("Text", Tools.PageText(output, 1));
         }
 
         [Fact]

@@ -20,12 +20,13 @@ namespace PdfConvertor
         public static int CadExportToPdf(string files, string outFile, int backColor, bool bObjColor, int width, int height)
         {
             int ret = 0;
+            CadImage image = null;
             try
             {
                 // The cast to CadImage throws when the loaded file is not a CAD image, and the
                 // catch below turns that into -1. Every text style's primary font is then set to
                 // "simsun.ttc", so all styled text in the PDF is drawn with that one font.
-                CadImage image = (CadImage)Image.Load(files);
+                image = (CadImage)Image.Load(files);
                 foreach (var style in image.Styles)
                     ((CadStyleTableObject)style).PrimaryFontName = "simsun.ttc";
 
@@ -41,6 +42,10 @@ namespace PdfConvertor
                 Console.WriteLine(e.Message);
                 ret = -1;
             }
+            finally
+            {
+                image?.Dispose();
+            }
             return ret;
         }
 
@@ -51,9 +56,10 @@ namespace PdfConvertor
         public int dwgTodxf(string files, string outFile)
         {
             int ret = 0;
+            Image image = null;
             try
             {
-                Image image = Aspose.CAD.Image.Load(files);
+                image = Aspose.CAD.Image.Load(files);
                 image.Save(outFile);
             }
             catch (Exception e)
@@ -61,15 +67,20 @@ namespace PdfConvertor
                 Console.WriteLine(e.Message);
                 ret = -1;
             }
+            finally
+            {
+                image?.Dispose();
+            }
             return ret;
         }
 
         public int Cad2Image(string files, string outFile, int backColor, bool bObjColor, int width, int height)
         {
             int ret = 0;
+            Image image = null;
             try
             {
-                Image image = Aspose.CAD.Image.Load(files);
+                image = Aspose.CAD.Image.Load(files);
 
                 CadRasterizationOptions cadRasterOpt = new CadRasterizationOptions();
                 SetOptions(ref cadRasterOpt, backColor, bObjColor, width, height);
@@ -127,6 +138,10 @@ namespace PdfConvertor
             {
                 Console.WriteLine(e.Message);
                 ret = -1;
+            }
+            finally
+            {
+                image?.Dispose();
             }
             return ret;
         }

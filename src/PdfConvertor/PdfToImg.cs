@@ -14,6 +14,7 @@ namespace PdfConvertor
         public static int Convert(string input, string password, string output, int nStart, int nEnd, int nDPI, string imgNameFormat)
         {
             int ret = 0;
+            FileStream stream = null;
 
             try
             {
@@ -30,7 +31,7 @@ namespace PdfConvertor
                     // Files are named by page number: output "out", page 3 and format "png" give
                     // "out/3.png". The file is created before the format is checked, so a format
                     // that matches no branch leaves an empty file.
-                    FileStream stream = new FileStream(string.Format("{0}/{1}.{2}", output, nPage, imgNameFormat), FileMode.Create);
+                    stream = new FileStream(string.Format("{0}/{1}.{2}", output, nPage, imgNameFormat), FileMode.Create);
                     Resolution res = new Resolution(nDPI);
                     // The format is matched exactly and case-sensitively, so "PNG" matches no
                     // branch.
@@ -71,6 +72,7 @@ namespace PdfConvertor
             }
             catch (System.Exception e)
             {
+                stream?.Close();
                 ret = -1;
                 System.Console.WriteLine(e.Message);
             }

@@ -12,10 +12,16 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				string single_a = output.Replace(Path.GetExtension(output), "");
+				string single_a = Path.ChangeExtension(output, null);
 				Document document = new Document(input, password);
-				document.Convert(single_a + "_PDFA.pdf", Aspose.Pdf.PdfFormat.PDF_A_1B, Aspose.Pdf.ConvertErrorAction.Delete);
-				document.Save(output);
+				Document document2 = new Document();
+				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= num; i++)
+				{
+					document2.Pages.Add(document.Pages[i]);
+				}
+				document2.Convert(single_a + "_PDFA.pdf", Aspose.Pdf.PdfFormat.PDF_A_1B, Aspose.Pdf.ConvertErrorAction.Delete);
+				document2.Save(output);
 			}
 			catch (Exception ex)
 			{

@@ -13,7 +13,7 @@ namespace PdfConvertor
 			try
 			{
 				LaTeXSaveOptions plugin = new LaTeXSaveOptions();
-				string single_a = output.Replace(Path.GetExtension(output), "");
+				string single_a = Path.ChangeExtension(output, null);
 				plugin.OutDirectoryPath = single_a;
 				Document document = new Document(input, password);
 				Document document2 = new Document();

@@ -47,6 +47,7 @@ namespace PdfConvertor
                 }
                 string inputext = Path.GetExtension(input).ToLower();
                 string outext = Path.GetExtension(outputext).ToLower();
+                int ret = 0;
 
                 try
                 {
@@ -57,74 +58,74 @@ namespace PdfConvertor
                     if (outext.Equals(".doc") || outext.Equals(".docx") || outext.Equals(".rtf"))
                     {
                         if (aspose)
-                            PDFToDoc.Convert(input, output, outputext, startpage, endpage);
+                            ret = PDFToDoc.Convert(input, output, outputext, startpage, endpage);
                         else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, outext.Remove(0, 1));
                     }
                     else if (outext.Equals(".xls") || outext.Equals(".xlsx"))
                     {
                         if (aspose)
-                            PdfToXLS.Convert(input, output, outputext, startpage, endpage);
+                            ret = PdfToXLS.Convert(input, output, outputext, startpage, endpage);
                         else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, "xlsx");
                     }
                     else if (outext.Equals(".xps"))
                     {
-                        PdfToXPS.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToXPS.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".ppt") || outext.Equals(".pptx"))
                     {
-                        PdfToPPT.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToPPT.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".xml"))
                     {
-                        PdfToXML.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToXML.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".svg"))
                     {
-                        PdfToSVG.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToSVG.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".txt"))
                     {
-                        PdfToTxt.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToTxt.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".epub"))
                     {
-                        PdfToEPUB.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToEPUB.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".pdfa"))
                     {
-                        PdfToPDFA.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToPDFA.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".html"))
                     {
-                        PdfToHTML.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToHTML.Convert(input, output, outputext, startpage, endpage);
                     }
                     else if (outext.Equals(".pdf"))
                     {
-                        ShrinkImages.Convert(input, output, outputext, startpage, endpage, thres, A4height);
+                        ret = ShrinkImages.Convert(input, output, outputext, startpage, endpage, thres, A4height);
                     }
                     else if (imgfmt.Equals("jpg") || imgfmt.Equals("png") || imgfmt.Equals("bmp") || imgfmt.Equals("gif") || imgfmt.Equals("tif"))
                     {
                         if (aspose)
-                            PdfToImg.Convert(input, output, outputext, startpage, endpage, A4height, imgfmt);
+                            ret = PdfToImg.Convert(input, output, outputext, startpage, endpage, A4height, imgfmt);
                         else SpireTransPDF.Convert2Img(input, output, outputext, startpage, endpage, A4height, imgfmt);
                     }
                 }
                 else if (inputext.Equals(".dwg"))
                 {
                     AsposeLicense.SetCADLicense();
-                    CadExport.CadExportToPdf(input, outputext, 0, true, 500, 500);
+                    ret = CadExport.CadExportToPdf(input, outputext, 0, true, 500, 500);
                 }
                 else if (inputext.Equals(".epub"))
                 {
                     AsposeLicense.SetPdfLicense();
-                    EPUBToPDF.Convert(input, outputext);
+                    ret = EPUBToPDF.Convert(input, outputext);
                 }
                 else
                 {
-                    OtherToPDF.Convert(input, outputext);
+                    ret = OtherToPDF.Convert(input, outputext);
                 }
-                Console.WriteLine("Conversion Succeeds!");
-                Console.WriteLine(1);
+                Console.WriteLine(ret == -1 ? "Conversion Fails!" : "Conversion Succeeds!");
+                Console.WriteLine(ret == -1 ? -1 : 1);
                 }
                 catch
                 {

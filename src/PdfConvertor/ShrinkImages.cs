@@ -24,7 +24,13 @@ namespace PdfConvertor
 			try
 			{
 				long ticks = DateTime.Now.Ticks;
-				Document document = new Document(input, password);
+				Document document4 = new Document(input, password);
+				Document document = new Document();
+				int num2 = (nEnd > document4.Pages.Count) ? document4.Pages.Count : nEnd;
+				for (int j = nStart; j <= num2; j++)
+				{
+					document.Pages.Add(document4.Pages[j]);
+				}
 				OptimizationOptions optimizationOptions = new OptimizationOptions
 				{
 					AllowReusePageContent = true
@@ -89,11 +95,11 @@ namespace PdfConvertor
 				GC.Collect();
 				document.FreeMemory();
 				((IDisposable)document).Dispose();
+				((IDisposable)document4).Dispose();
 				Console.WriteLine("用时(单位：ms)：{0}", DateTime.Now.Ticks - ticks);
 			}
 			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message);
 				Console.WriteLine(ex.Message);
 				num = -1;
 			}
@@ -112,6 +118,7 @@ namespace PdfConvertor
 			try
 			{
 				Document document = new Document();
+				List<Document> sources = new List<Document>();
 				foreach (string item in fileList)
 				{
 					char[] separator = new char[1]{'|'};
@@ -119,6 +126,7 @@ namespace PdfConvertor
 					string inPdfFile = array[0];
 					string password = (array.Length > 1) ? array[1] : "";
 					Document document2 = new Document(inPdfFile, string.IsNullOrEmpty(password) ? "" : password);
+					sources.Add(document2);
 					List<int> list = Util.GetPage((array.Length > 2) ? array[2] : "", document2.Pages.Count);
 					if (list == null || list.Count < 1)
 					{
@@ -136,6 +144,10 @@ namespace PdfConvertor
 				document.Save(outFile);
 				document.FreeMemory();
 				((IDisposable)document).Dispose();
+				foreach (Document source in sources)
+				{
+					((IDisposable)source).Dispose();
+				}
 				return 1;
 			}
 			catch (Exception ex)

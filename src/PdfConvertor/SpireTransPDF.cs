@@ -24,12 +24,14 @@ namespace PdfConvertor
 
         public static void Convert(string input, string password, string output, int nStart, int nEnd, string format)
         {
+            PdfDocument doc = null;
+            PdfDocument newPDF = null;
             try
             {
                 InitLicense();
 
-                PdfDocument doc = new PdfDocument();
-                PdfDocument newPDF = new PdfDocument();
+                doc = new PdfDocument();
+                newPDF = new PdfDocument();
 
                 doc.LoadFromFile(input, password);
 
@@ -49,34 +51,38 @@ namespace PdfConvertor
                 switch (format)
                 {
                     case "docx":
-                        newPDF.SaveToFile(output, FileFormat.DOC);
+                        newPDF.SaveToFile(output, FileFormat.DOCX);
                         break;
                     case "xps":
                     case "oxps":
-                        newPDF.SaveToFile(output, FileFormat.DOCX);
+                        newPDF.SaveToFile(output, FileFormat.XPS);
                         break;
                     case "ppt":
-                        newPDF.SaveToFile(output, FileFormat.POSTSCRIPT);
+                        newPDF.SaveToFile(output, FileFormat.PPTX);
                         break;
                     default:
                         break;
                 }
-                newPDF.Close();
-                doc.Close();
             }
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
             }
+            finally
+            {
+                newPDF?.Close();
+                doc?.Close();
+            }
         }
 
         public static void Convert2Img(string input, string password, string output, int nStart, int nEnd, int nDPI, string imgNameFormat)
         {
+            PdfDocument doc = null;
             try
             {
                 InitLicense();
 
-                PdfDocument doc = new PdfDocument();
+                doc = new PdfDocument();
 
                 doc.LoadFromFile(input, password);
 
@@ -118,6 +124,10 @@ namespace PdfConvertor
             {
                 Console.WriteLine(e.Message);
             }
+            finally
+            {
+                doc?.Close();
+            }
         }
 
         public static void MergePDF()
@@ -134,6 +144,7 @@ namespace PdfConvertor
                 {
 
                 } while (sr.ReadLine() != null);
+                sr.Close();
             }
             catch (Exception e)
             {
