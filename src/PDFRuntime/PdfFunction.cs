@@ -91,6 +91,7 @@ namespace PDFRuntime
                         docResult.Save(strOutputPath);
                         docResult.Dispose();
                     }
+                    doc.Dispose();
                     return;
                 }
                 else
@@ -111,24 +112,30 @@ namespace PDFRuntime
                             }
                             else if (i > nIntervalSplit)
                             {
-                                nDocCount++;
-                                string strOutput = Path.Combine(sf.m_strOutputFilePath, strFileName) + "_" + nDocCount.ToString() + ".pdf";
-                                docResult.Save(strOutput);
-                                docResult.Dispose();
+                                if (docResult.Pages.Count > 0)
+                                {
+                                    nDocCount++;
+                                    string strOutput = Path.Combine(sf.m_strOutputFilePath, strFileName) + "_" + nDocCount.ToString() + ".pdf";
+                                    docResult.Save(strOutput);
+                                    docResult.Dispose();
 
-                                docResult = new Document();
+                                    docResult = new Document();
+                                }
                                 docResult.Pages.Add(doc.Pages[i]);
 
-                                nCount++;
-                                if (nCount < nPageinterval.Count)
+                                while (i > nIntervalSplit)
                                 {
-                                    nSplitPages = nIntervalSplit;
-                                    nIntervalSplit = nPageinterval[nCount];
-                                }
-                                else
-                                {
-                                    nSplitPages = nIntervalSplit;
-                                    nIntervalSplit = doc.Pages.Count;
+                                    nCount++;
+                                    if (nCount < nPageinterval.Count)
+                                    {
+                                        nSplitPages = nIntervalSplit;
+                                        nIntervalSplit = nPageinterval[nCount];
+                                    }
+                                    else
+                                    {
+                                        nSplitPages = nIntervalSplit;
+                                        nIntervalSplit = doc.Pages.Count;
+                                    }
                                 }
 
                                 sf.SetPercent(i, doc.Pages.Count, 60, false);
@@ -144,6 +151,7 @@ namespace PDFRuntime
                         docResult.Dispose();
                     }
                 }
+                doc.Dispose();
                 sf.SetPercent(1, 1, 60);
             }
             catch (Exception ex)
@@ -187,6 +195,7 @@ namespace PDFRuntime
                 }
                 sf.SetPercent(1, 1, 20);
                 doc.Save(sf.m_strOutputFilePath);
+                doc.Dispose();
                 sf.SetPercent(1, 1, 60);
             }
             catch (Exception ex)
@@ -343,7 +352,7 @@ namespace PDFRuntime
                         System.Drawing.Image img = System.Drawing.Image.FromFile(strInputPath);
 
                         string strExtension = Path.GetExtension(strInputPath).ToLower().Trim('.');
-                        if ("gif" == strExtension || "tif" == strExtension)
+                        if ("gif" == strExtension || "tif" == strExtension || "tiff" == strExtension)
                         {
                             FrameDimension objDimension = new FrameDimension((Guid)img.FrameDimensionsList.GetValue(0));
                             int nFrameNum = img.GetFrameCount(objDimension);
@@ -355,12 +364,15 @@ namespace PDFRuntime
                                 img.Save(imgStream, ImageFormat.Png);
                                 System.Drawing.Image newImg = System.Drawing.Image.FromStream(imgStream);
                                 AppendImage(ref doc, ref newImg, nFitPage, nPicDirection);
+                                newImg.Dispose();
+                                imgStream.Close();
                             }
                         }
                         else
                         {
                             AppendImage(ref doc, ref img, nFitPage, nPicDirection);
                         }
+                        img.Dispose();
                     }
                     catch (Exception ex)
                     {
@@ -582,7 +594,10 @@ namespace PDFRuntime
                     sf.SetPercent(1, 1, 10);
 
                     PdfFileEditor pdfFileEditor = new PdfFileEditor();
-                    pdfFileEditor.Concatenate(stSaveNames.ToArray(), sf.m_strOutputFilePath);
+                    if (!pdfFileEditor.Concatenate(stSaveNames.ToArray(), sf.m_strOutputFilePath))
+                    {
+                        throw new Exception("concatenate pdf files failed!");
+                    }
                     sf.SetPercent(1, 1, 10);
                 }
                 else if (nMergeWay == "2")
@@ -625,6 +640,7 @@ namespace PDFRuntime
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void PdfImgExtract(StatusFile sf)
         {
+            FileStream ImageStream = null;
             try
             {
                 sf.SetPercent(1, 1, 20);
@@ -650,7 +666,6 @@ namespace PDFRuntime
                     {
                         XImage Image = doc.Pages[PageID].Resources.Images[ImgID];
 
-                        FileStream ImageStream;
                         if (sf.m_mapAttributes[PdfAttribute.IMAGE_TYPE_JPG] == "true")
                         {
                             ImageStream = new FileStream(sf.m_strOutputFilePath + "\\" + PageID.ToString() + "_" + ImgID.ToString() + ".jpg", FileMode.Create);
@@ -671,6 +686,7 @@ namespace PDFRuntime
             }
             catch (Exception ex)
             {
+                ImageStream?.Close();
                 sf.WriteLogFile(ex.ToString());
                 sf.m_strErrorInfo = ex.ToString();
                 sf.WriteStatusFile();
@@ -802,10 +818,6 @@ namespace PDFRuntime
                         default:
                             textStamp.VerticalAlignment = VerticalAlignment.Center;
                             textStamp.HorizontalAlignment = HorizontalAlignment.Center;
-                            for (int i = 1; i <= doc.Pages.Count; i++)
-                            {
-                                doc.Pages[i].AddStamp(textStamp);
-                            }
                             break;
                     }
 
@@ -874,10 +886,6 @@ namespace PDFRuntime
                         default:
                             imageStamp.VerticalAlignment = VerticalAlignment.Center;
                             imageStamp.HorizontalAlignment = HorizontalAlignment.Center;
-                            for (int i = 1; i <= doc.Pages.Count; i++)
-                            {
-                                doc.Pages[i].AddStamp(imageStamp);
-                            }
                             break;
                     }
 
@@ -928,8 +936,8 @@ namespace PDFRuntime
                                 imageStamp.RotateAngle = (iAngle - 270);
                                 y0 = doc.Pages[i].CropBox.Width;
                                 x0 = doc.Pages[i].CropBox.Height;
-                                x = doc.Pages[i].CropBox.Height / 2.0 - imageStamp.Height / 2.0;
-                                y = doc.Pages[i].CropBox.Width / 2.0 - imageStamp.Width / 2.0;
+                                x = doc.Pages[i].CropBox.Height / 2.0 - imageStamp.Width / 2.0;
+                                y = doc.Pages[i].CropBox.Width / 2.0 - imageStamp.Height / 2.0;
                             }
 
                             double MinWidthHeight = Math.Min(imageStamp.Width, imageStamp.Height);
@@ -1002,6 +1010,7 @@ namespace PDFRuntime
                 }
 
                 doc.Save(sf.m_strOutputFilePath);
+                doc.Dispose();
                 sf.SetPercent(1, 1, 80);
             }
             catch (Exception ex)
@@ -1043,6 +1052,7 @@ namespace PDFRuntime
                     }
 
                     doc.Save(sf.m_strOutputFilePath);
+                    doc.Dispose();
                 }
                 sf.SetPercent(1, 1, 80);
             }

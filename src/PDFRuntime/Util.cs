@@ -36,6 +36,11 @@ namespace PDFRuntime
                         continue;
                     }
 
+                    if (!array[i].Contains("-"))
+                    {
+                        continue;
+                    }
+
                     var num2 = 0;
                     var num3 = 0;
                     var separator2 = new[]
