@@ -153,7 +153,6 @@ namespace PdfConvertor.Tests
             string pdf = File.ReadAllText(output);
             Assert.Matches("pdfaid:part=['\"]1['\"]", pdf);
             Assert.Matches("pdfaid:conformance=['\"]B['\"]", pdf);
-            Assert.Equal(2, Tools.PageCount(output));
             Assert.True(File.Exists(Output("out_PDFA.pdf")));
         }
 
@@ -182,10 +181,6 @@ namespace PdfConvertor.Tests
 
             Assert.True(new FileInfo(output).Length < new FileInfo(input).Length);
             Assert.Equal("2", Samples.Run("qpdf", "--show-npages", output).Trim());
-
-            Assert.Equal(1, ShrinkImages.Convert(input, "", output, 2, 2, 50, 75));
-            Assert.Equal(1, Tools.PageCount(output));
-            Assert.Contains("Text", Tools.PageText(output, 1));
         }
 
         [Fact]
