@@ -29,12 +29,12 @@ namespace PdfConvertor
             if (hash.Equals(strhash))
             {
                 string input = args[1];
-                string output = args[2];
-                string outputext = args[3];
+                string password = args[2];
+                string output = args[3];
                 int startpage = Convert.ToInt32(args[6]);
                 int endpage = Convert.ToInt32(args[7]);
-                int thres = Convert.ToInt32(args[4]);
-                int A4height = Convert.ToInt32(args[5]);
+                int quality = Convert.ToInt32(args[4]);
+                int dpi = Convert.ToInt32(args[5]);
                 string imgfmt = args[8];
                 bool aspose = args[9] == "1";
                 imgfmt = imgfmt.ToLower();
@@ -46,7 +46,7 @@ namespace PdfConvertor
                     return;
                 }
                 string inputext = Path.GetExtension(input).ToLower();
-                string outext = Path.GetExtension(outputext).ToLower();
+                string outext = Path.GetExtension(output).ToLower();
                 int ret = 0;
 
                 try
@@ -58,71 +58,71 @@ namespace PdfConvertor
                     if (outext.Equals(".doc") || outext.Equals(".docx") || outext.Equals(".rtf"))
                     {
                         if (aspose)
-                            ret = PDFToDoc.Convert(input, output, outputext, startpage, endpage);
-                        else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, outext.Remove(0, 1));
+                            ret = PDFToDoc.Convert(input, password, output, startpage, endpage);
+                        else SpireTransPDF.Convert(input, password, output, startpage, endpage, outext.Remove(0, 1));
                     }
                     else if (outext.Equals(".xls") || outext.Equals(".xlsx"))
                     {
                         if (aspose)
-                            ret = PdfToXLS.Convert(input, output, outputext, startpage, endpage);
-                        else SpireTransPDF.Convert(input, output, outputext, startpage, endpage, "xlsx");
+                            ret = PdfToXLS.Convert(input, password, output, startpage, endpage);
+                        else SpireTransPDF.Convert(input, password, output, startpage, endpage, "xlsx");
                     }
                     else if (outext.Equals(".xps"))
                     {
-                        ret = PdfToXPS.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToXPS.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".ppt") || outext.Equals(".pptx"))
                     {
-                        ret = PdfToPPT.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToPPT.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".xml"))
                     {
-                        ret = PdfToXML.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToXML.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".svg"))
                     {
-                        ret = PdfToSVG.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToSVG.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".txt"))
                     {
-                        ret = PdfToTxt.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToTxt.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".epub"))
                     {
-                        ret = PdfToEPUB.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToEPUB.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".pdfa"))
                     {
-                        ret = PdfToPDFA.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToPDFA.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".html"))
                     {
-                        ret = PdfToHTML.Convert(input, output, outputext, startpage, endpage);
+                        ret = PdfToHTML.Convert(input, password, output, startpage, endpage);
                     }
                     else if (outext.Equals(".pdf"))
                     {
-                        ret = ShrinkImages.Convert(input, output, outputext, startpage, endpage, thres, A4height);
+                        ret = ShrinkImages.Convert(input, password, output, startpage, endpage, quality, dpi);
                     }
                     else if (imgfmt.Equals("jpg") || imgfmt.Equals("png") || imgfmt.Equals("bmp") || imgfmt.Equals("gif") || imgfmt.Equals("tif"))
                     {
                         if (aspose)
-                            ret = PdfToImg.Convert(input, output, outputext, startpage, endpage, A4height, imgfmt);
-                        else SpireTransPDF.Convert2Img(input, output, outputext, startpage, endpage, A4height, imgfmt);
+                            ret = PdfToImg.Convert(input, password, output, startpage, endpage, dpi, imgfmt);
+                        else SpireTransPDF.Convert2Img(input, password, output, startpage, endpage, dpi, imgfmt);
                     }
                 }
                 else if (inputext.Equals(".dwg"))
                 {
                     AsposeLicense.SetCADLicense();
-                    ret = CadExport.CadExportToPdf(input, outputext, 0, true, 500, 500);
+                    ret = CadExport.CadExportToPdf(input, output, 0, true, 500, 500);
                 }
                 else if (inputext.Equals(".epub"))
                 {
                     AsposeLicense.SetPdfLicense();
-                    ret = EPUBToPDF.Convert(input, outputext);
+                    ret = EPUBToPDF.Convert(input, output);
                 }
                 else
                 {
-                    ret = OtherToPDF.Convert(input, outputext);
+                    ret = OtherToPDF.Convert(input, output);
                 }
                 Console.WriteLine(ret == -1 ? "Conversion Fails!" : "Conversion Succeeds!");
                 Console.WriteLine(ret == -1 ? -1 : 1);
