@@ -23,17 +23,17 @@ namespace PdfConvertor
 			try
 			{
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				DocSaveOptions format2 = new DocSaveOptions
+				DocSaveOptions saveOptions = new DocSaveOptions
 				{
 					Format = format
 				};
-				document2.Save(output, format2);
+				newDocument.Save(output, saveOptions);
 			}
 			catch (Exception ex)
 			{

@@ -13,13 +13,13 @@ namespace PdfConvertor
 			try
 			{
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				document2.Save(output, SaveFormat.Html);
+				newDocument.Save(output, SaveFormat.Html);
 			}
 			catch (Exception ex)
 			{

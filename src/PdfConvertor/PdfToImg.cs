@@ -24,9 +24,9 @@ namespace PdfConvertor
 
                 // For a 10-page file with nStart 3 and nEnd 50, the cap gives 10 and pages 3 to 10
                 // are written. If nStart is above the cap, the loop writes nothing.
-                int nPageCount = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
+                int nLastPage = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
 
-                for (int nPage = nStart; nPage <= nPageCount; nPage++)
+                for (int nPage = nStart; nPage <= nLastPage; nPage++)
                 {
                     // Files are named by page number: output "out", page 3 and format "png" give
                     // "out/3.png". The file is created before the format is checked, so a format

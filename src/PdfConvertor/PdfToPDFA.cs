@@ -12,16 +12,16 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				string single_a = Path.ChangeExtension(output, null);
+				string basePath = Path.ChangeExtension(output, null);
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				document2.Convert(single_a + "_PDFA.pdf", Aspose.Pdf.PdfFormat.PDF_A_1B, Aspose.Pdf.ConvertErrorAction.Delete);
-				document2.Save(output);
+				newDocument.Convert(basePath + "_PDFA.pdf", Aspose.Pdf.PdfFormat.PDF_A_1B, Aspose.Pdf.ConvertErrorAction.Delete);
+				newDocument.Save(output);
 			}
 			catch (Exception ex)
 			{

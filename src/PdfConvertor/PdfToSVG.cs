@@ -11,18 +11,18 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				SvgSaveOptions plugin = new SvgSaveOptions
+				SvgSaveOptions saveOptions = new SvgSaveOptions
 				{
 					CompressOutputToZipArchive = false
 				};
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				document2.Save(output, plugin);
+				newDocument.Save(output, saveOptions);
 			}
 			catch (Exception ex)
 			{

@@ -18,27 +18,26 @@ namespace PdfConvertor
             try
             {
                 Document doc = new Document(input, password);
-                Document newDoc = new Document();
 
-                int nPageCount = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
+                int nLastPage = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
                 string strText = "";
 
                 // nEnd is capped at the page count. If nStart is above that cap, nothing is read,
                 // the file holds only a line break, and the method returns 0.
-                for (int i = nStart; i <= nPageCount; i++)
+                for (int i = nStart; i <= nLastPage; i++)
                 {
-                    TextAbsorber TA = new TextAbsorber();
+                    TextAbsorber absorber = new TextAbsorber();
 
-                    TA.Visit(doc.Pages[i]);
+                    absorber.Visit(doc.Pages[i]);
 
-                    strText += TA.Text;
+                    strText += absorber.Text;
 
                     ret++;
                 }
 
-                StreamWriter IO = new StreamWriter(output);
-                IO.WriteLine(strText);
-                IO.Close();
+                StreamWriter writer = new StreamWriter(output);
+                writer.WriteLine(strText);
+                writer.Close();
             }
             catch (Exception e)
             {

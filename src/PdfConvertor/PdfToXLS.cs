@@ -35,11 +35,11 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				ExcelSaveOptions plugin = new ExcelSaveOptions
+				ExcelSaveOptions saveOptions = new ExcelSaveOptions
 				{
 					MinimizeTheNumberOfWorksheets = true
 				};
-				new Document(input, password).Save(output, plugin);
+				new Document(input, password).Save(output, saveOptions);
 			}
 			catch (Exception ex)
 			{
@@ -55,16 +55,16 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				ExcelSaveOptions plugin = new ExcelSaveOptions();
-				plugin.Format = ExcelSaveOptions.ExcelFormat.XLSX;
+				ExcelSaveOptions saveOptions = new ExcelSaveOptions();
+				saveOptions.Format = ExcelSaveOptions.ExcelFormat.XLSX;
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				document2.Save(output, plugin);
+				newDocument.Save(output, saveOptions);
 			}
 			catch (Exception ex)
 			{

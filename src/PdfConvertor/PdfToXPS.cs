@@ -11,15 +11,15 @@ namespace PdfConvertor
 			int result = 0;
 			try
 			{
-				XpsSaveOptions plugin = new XpsSaveOptions();
+				XpsSaveOptions saveOptions = new XpsSaveOptions();
 				Document document = new Document(input, password);
-				Document document2 = new Document();
-				int num = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
-				for (int i = nStart; i <= num; i++)
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int i = nStart; i <= nLastPage; i++)
 				{
-					document2.Pages.Add(document.Pages[i]);
+					newDocument.Pages.Add(document.Pages[i]);
 				}
-				document2.Save(output, plugin);
+				newDocument.Save(output, saveOptions);
 			}
 			catch (Exception ex)
 			{

@@ -35,11 +35,11 @@ namespace PdfConvertor
 
                 doc.LoadFromFile(input, password);
 
-                int nPageCount = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
+                int nLastPage = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
 
                 // For nStart 2 and nEnd 4 on a 10-page file, indexes 1 to 3 are copied. An nEnd
                 // above the page count is capped at the last page.
-                for (int i = nStart - 1; i <= nPageCount - 1; i++)
+                for (int i = nStart - 1; i <= nLastPage - 1; i++)
                 {
                     // Each selected page is drawn as a template onto a new page of the same size
                     // with zero margins, so newPDF holds only the chosen range.
@@ -86,9 +86,9 @@ namespace PdfConvertor
 
                 doc.LoadFromFile(input, password);
 
-                int nPageCount = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
+                int nLastPage = nEnd > doc.Pages.Count ? doc.Pages.Count : nEnd;
 
-                for (int i = nStart - 1; i <= nPageCount - 1; i++)
+                for (int i = nStart - 1; i <= nLastPage - 1; i++)
                 {
                     // The file name uses the 1-based page number, so index 0 becomes
                     // "output/1.jpg", the same name PdfToImg gives that page.
@@ -135,8 +135,6 @@ namespace PdfConvertor
             try
             {
                 InitLicense();
-
-                string folder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData);
 
                 FileStream fs = new FileStream("testdoc.txt", FileMode.Open, FileAccess.Read);
                 StreamReader sr = new StreamReader(fs);
