@@ -14,22 +14,22 @@ namespace PdfConvertor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static int Convert(string input, string password, string output, int nStart, int nEnd, int nQuality, int nDPI)
 		{
-			int num = 0;
+			int result = 0;
 			string cachePath = Path.Combine(Environment.GetEnvironmentVariable("TMP"), string.Format("pdf2docx_{0}", Guid.NewGuid()));
 			if (!Directory.Exists(cachePath))
 			{
 				Directory.CreateDirectory(cachePath);
 			}
-			List<string> list = new List<string>();
+			List<string> pagePaths = new List<string>();
 			try
 			{
 				long ticks = DateTime.Now.Ticks;
-				Document document4 = new Document(input, password);
-				Document document = new Document();
-				int num2 = (nEnd > document4.Pages.Count) ? document4.Pages.Count : nEnd;
-				for (int j = nStart; j <= num2; j++)
+				Document document = new Document(input, password);
+				Document newDocument = new Document();
+				int nLastPage = (nEnd > document.Pages.Count) ? document.Pages.Count : nEnd;
+				for (int j = nStart; j <= nLastPage; j++)
 				{
-					document.Pages.Add(document4.Pages[j]);
+					newDocument.Pages.Add(document.Pages[j]);
 				}
 				OptimizationOptions optimizationOptions = new OptimizationOptions
 				{
@@ -48,7 +48,7 @@ namespace PdfConvertor
 				optimizationOptions.RemoveUnusedStreams = true;
 				optimizationOptions.LinkDuplcateStreams = true;
 				optimizationOptions.AllowReusePageContent = true;
-				for (int i = 1; i <= document.Pages.Count; i++)
+				for (int i = 1; i <= newDocument.Pages.Count; i++)
 				{
 					if (i == 1)
 					{
@@ -58,53 +58,53 @@ namespace PdfConvertor
 					{
 						optimizationOptions.UnembedFonts = true;
 					}
-					Document document2 = new Document
+					Document pageDocument = new Document
 					{
 						Pages = 
 						{
-							document.Pages[i]
+							newDocument.Pages[i]
 						}
 					};
-					string text = string.Format("{0}\\{1}.pdf", cachePath, i);
-					document2.Save(text);
-					list.Add(text);
-					document2.FreeMemory();
-					((IDisposable)document2).Dispose();
-					Document document3 = new Document(text);
-					document3.OptimizeResources(optimizationOptions);
-					document3.Save(text);
-					document3.FreeMemory();
-					((IDisposable)document3).Dispose();
+					string pagePath = string.Format("{0}\\{1}.pdf", cachePath, i);
+					pageDocument.Save(pagePath);
+					pagePaths.Add(pagePath);
+					pageDocument.FreeMemory();
+					pageDocument.Dispose();
+					Document optimizedDocument = new Document(pagePath);
+					optimizedDocument.OptimizeResources(optimizationOptions);
+					optimizedDocument.Save(pagePath);
+					optimizedDocument.FreeMemory();
+					optimizedDocument.Dispose();
 					GC.Collect();
 				}
-				if (ShrinkImages.Merge(output, list) == 1)
+				if (Merge(output, pagePaths) == 1)
 				{
 					FileInfo fileInfo = new FileInfo(input);
 					if (new FileInfo(output).Length >= fileInfo.Length)
 					{
 						File.Delete(output);
-						document.OptimizeResources(optimizationOptions);
-						document.Save(output);
-						num = 2;
+						newDocument.OptimizeResources(optimizationOptions);
+						newDocument.Save(output);
+						result = 2;
 					}
 					else
 					{
-						num = 1;
+						result = 1;
 					}
 				}
 				GC.Collect();
-				document.FreeMemory();
-				((IDisposable)document).Dispose();
-				((IDisposable)document4).Dispose();
+				newDocument.FreeMemory();
+				newDocument.Dispose();
+				document.Dispose();
 				Console.WriteLine("用时(单位：ms)：{0}", DateTime.Now.Ticks - ticks);
 			}
 			catch (Exception ex)
 			{
 				Console.WriteLine(ex.Message);
-				num = -1;
+				result = -1;
 			}
 			Directory.Delete(cachePath, true);
-			return num;
+			return result;
 		}
 
 		/// <summary>
@@ -117,36 +117,35 @@ namespace PdfConvertor
 		{
 			try
 			{
-				Document document = new Document();
+				Document merged = new Document();
 				List<Document> sources = new List<Document>();
 				foreach (string item in fileList)
 				{
-					char[] separator = new char[1]{'|'};
-					string[] array = item.Split(separator);
-					string inPdfFile = array[0];
-					string password = (array.Length > 1) ? array[1] : "";
-					Document document2 = new Document(inPdfFile, string.IsNullOrEmpty(password) ? "" : password);
-					sources.Add(document2);
-					List<int> list = Util.GetPage((array.Length > 2) ? array[2] : "", document2.Pages.Count);
-					if (list == null || list.Count < 1)
+					string[] parts = item.Split('|');
+					string inPdfFile = parts[0];
+					string password = (parts.Length > 1) ? parts[1] : "";
+					Document source = new Document(inPdfFile, string.IsNullOrEmpty(password) ? "" : password);
+					sources.Add(source);
+					List<int> pages = Util.GetPage((parts.Length > 2) ? parts[2] : "", source.Pages.Count);
+					if (pages == null || pages.Count < 1)
 					{
-						list = new List<int>();
-						for (int i = 1; i <= document2.Pages.Count; i++)
+						pages = new List<int>();
+						for (int i = 1; i <= source.Pages.Count; i++)
 						{
-							list.Add(i);
+							pages.Add(i);
 						}
 					}
-					foreach (int item2 in list)
+					foreach (int page in pages)
 					{
-						document.Pages.Add(document2.Pages[item2]);
+						merged.Pages.Add(source.Pages[page]);
 					}
 				}
-				document.Save(outFile);
-				document.FreeMemory();
-				((IDisposable)document).Dispose();
+				merged.Save(outFile);
+				merged.FreeMemory();
+				merged.Dispose();
 				foreach (Document source in sources)
 				{
-					((IDisposable)source).Dispose();
+					source.Dispose();
 				}
 				return 1;
 			}
