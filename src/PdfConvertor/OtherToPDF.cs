@@ -40,10 +40,10 @@ namespace PdfConvertor
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool word2pdfByOfficeCom(string input, string output)
 		{
-			short num = -1;
+			short ret = -1;
 			Microsoft.Office.Interop.Word.Application application = null;
 			Microsoft.Office.Interop.Word.Document document = null;
-			object value = Missing.Value;
+			object missing = Missing.Value;
 			try
 			{
 				application = new Microsoft.Office.Interop.Word.ApplicationClass();
@@ -52,16 +52,15 @@ namespace PdfConvertor
 				application.ShowWindowsInTaskbar = false;
 				Documents documents = application.Documents;
 				object fileName = input;
-				object value2 = "";
-				document = documents.Open(ref fileName, ref value, ref value, ref value, ref value2, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value);
+				object password = "";
+				document = documents.Open(ref fileName, ref missing, ref missing, ref missing, ref password, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
 				if (document != null)
 				{
 					document.Activate();
 					object fileFormat = WdSaveFormat.wdFormatPDF;
-					Microsoft.Office.Interop.Word.Document document2 = document;
-					value2 = output;
-					document2.SaveAs(ref value2, ref fileFormat, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value, ref value);
-					num = 0;
+					object outputFileName = output;
+					document.SaveAs(ref outputFileName, ref fileFormat, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing);
+					ret = 0;
 				}
 			}
 			catch (Exception ex)
@@ -74,13 +73,13 @@ namespace PdfConvertor
 				{
 					if (document != null)
 					{
-						object value3 = WdSaveOptions.wdDoNotSaveChanges;
-						document.Close(ref value3, ref value, ref value);
+						object saveChanges = WdSaveOptions.wdDoNotSaveChanges;
+						document.Close(ref saveChanges, ref missing, ref missing);
 						OtherToPDF.releaseObject(document);
 					}
 					if (application != null)
 					{
-						application.Quit(ref value, ref value, ref value);
+						application.Quit(ref missing, ref missing, ref missing);
 						OtherToPDF.releaseObject(application);
 						application = null;
 					}
@@ -89,18 +88,18 @@ namespace PdfConvertor
 				{
 				}
 			}
-			return num != -1;
+			return ret != -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool excel2pdfByOfficeCom(string input, string output)
 		{
-			short num = -1;
+			short ret = -1;
 			try
 			{
 				Microsoft.Office.Interop.Excel.Application application = null;
 				Microsoft.Office.Interop.Excel.Workbook workbook = null;
-				object value = Type.Missing;
+				object missing = Type.Missing;
 				application = new Microsoft.Office.Interop.Excel.ApplicationClass();
 				application.Visible = false;
 				application.ScreenUpdating = false;
@@ -121,19 +120,18 @@ namespace PdfConvertor
 				application.DisplayFullScreen = false;
 				if (application != null)
 				{
-					workbook = application.Workbooks.Open(input, value, value, value, "", value, value, value, value, value, value, value, value, value, value);
+					workbook = application.Workbooks.Open(input, missing, missing, missing, "", missing, missing, missing, missing, missing, missing, missing, missing, missing, missing);
 				}
 				if (workbook != null)
 				{
 					workbook.Activate();
-					object type = XlFixedFormatType.xlTypePDF;
-					workbook.SaveAs(output, type, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
-					workbook.ExportAsFixedFormat(XlFixedFormatType.xlTypePDF, output, value, value, value, value, value, value, value);
-					num = 0;
+					workbook.SaveAs(output, XlFixedFormatType.xlTypePDF, Type.Missing, Type.Missing, Type.Missing, Type.Missing, XlSaveAsAccessMode.xlNoChange, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+					workbook.ExportAsFixedFormat(XlFixedFormatType.xlTypePDF, output, missing, missing, missing, missing, missing, missing, missing);
+					ret = 0;
 				}
 				if (workbook != null)
 				{
-					workbook.Close(value, value, value);
+					workbook.Close(missing, missing, missing);
 					OtherToPDF.releaseObject(workbook);
 				}
 				if (application != null)
@@ -146,24 +144,24 @@ namespace PdfConvertor
 			{
 				return false;
 			}
-			return num != -1;
+			return ret != -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static bool ppt2pdfByOfficeCom(string input, string output)
 		{
-			short num = -1;
+			short ret = -1;
 			try
 			{
 				Microsoft.Office.Interop.PowerPoint.Presentation presentation = null;
-				object value = Type.Missing;
+				object missing = Type.Missing;
 				Microsoft.Office.Interop.PowerPoint.ApplicationClass applicationClass = new Microsoft.Office.Interop.PowerPoint.ApplicationClass();
 				applicationClass.ShowWindowsInTaskbar = Microsoft.Office.Core.MsoTriState.msoFalse;
 				presentation = applicationClass.Presentations.Open(input, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoFalse);
 				if (presentation != null)
 				{
-					presentation.ExportAsFixedFormat(output, PpFixedFormatType.ppFixedFormatTypePDF, PpFixedFormatIntent.ppFixedFormatIntentPrint, Microsoft.Office.Core.MsoTriState.msoFalse, PpPrintHandoutOrder.ppPrintHandoutVerticalFirst, PpPrintOutputType.ppPrintOutputSlides, Microsoft.Office.Core.MsoTriState.msoFalse, null, PpPrintRangeType.ppPrintAll, string.Empty, true, true, true, true, false, value);
-					num = 0;
+					presentation.ExportAsFixedFormat(output, PpFixedFormatType.ppFixedFormatTypePDF, PpFixedFormatIntent.ppFixedFormatIntentPrint, Microsoft.Office.Core.MsoTriState.msoFalse, PpPrintHandoutOrder.ppPrintHandoutVerticalFirst, PpPrintOutputType.ppPrintOutputSlides, Microsoft.Office.Core.MsoTriState.msoFalse, null, PpPrintRangeType.ppPrintAll, string.Empty, true, true, true, true, false, missing);
+					ret = 0;
 				}
 				if (presentation != null)
 				{
@@ -178,46 +176,43 @@ namespace PdfConvertor
 			{
 				return false;
 			}
-			return num != -1;
+			return ret != -1;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static int Convert(string input, string output)
 		{
 			int result = 0;
-			string text = Path.GetExtension(input).ToLower();
+			string extension = Path.GetExtension(input).ToLower();
 			try
 			{
-				bool flag = false;
-				if (text.Equals(".ppsx") || text.Equals(".pptx"))
+				bool converted = false;
+				if (extension.Equals(".ppsx") || extension.Equals(".pptx"))
 				{
 					AsposeLicense.SetSlidesLicense();
-					Aspose.Slides.Export.SaveFormat saveFormat = Aspose.Slides.Export.SaveFormat.Pdf;
-					new Aspose.Slides.Presentation(input).Save(output, saveFormat);
+					new Aspose.Slides.Presentation(input).Save(output, Aspose.Slides.Export.SaveFormat.Pdf);
 				}
-				else if (text.Equals(".doc") || text.Equals(".docx"))
+				else if (extension.Equals(".doc") || extension.Equals(".docx"))
 				{
 					try
 					{
-						flag = OtherToPDF.word2pdfByOfficeCom(input, output);
+						converted = OtherToPDF.word2pdfByOfficeCom(input, output);
 					}
 					catch (Exception ex)
 					{
 					}
-					if (!flag)
+					if (!converted)
 					{
 						AsposeLicense.SetWordsLicense();
-						Aspose.Words.SaveFormat saveFormat2 = Aspose.Words.SaveFormat.Pdf;
-						new Aspose.Words.Document(input).Save(output, saveFormat2);
+						new Aspose.Words.Document(input).Save(output, Aspose.Words.SaveFormat.Pdf);
 					}
 				}
-				else if (text.Equals(".xls") || text.Equals(".xlsx"))
+				else if (extension.Equals(".xls") || extension.Equals(".xlsx"))
 				{
-					if (!flag)
+					if (!converted)
 					{
 						AsposeLicense.SetCellsLicense();
-						Aspose.Cells.SaveFormat format = Aspose.Cells.SaveFormat.Pdf;
-						new Aspose.Cells.Workbook(input).Save(output, format);
+						new Aspose.Cells.Workbook(input).Save(output, Aspose.Cells.SaveFormat.Pdf);
 					}
 				}
 			}
