@@ -16,90 +16,86 @@ internal class StatusFile
             {
                 fileStream = new FileStream(path, FileMode.Open);
                 m_strSelfFilePath = path;
-                var array = new byte[fileStream.Length];
-                var num = 0;
+                var buffer = new byte[fileStream.Length];
+                var read = 0;
                 do
                 {
-                    num += fileStream.Read(array, num, (int) fileStream.Length - num);
-                } while (num < fileStream.Length);
+                    read += fileStream.Read(buffer, read, (int) fileStream.Length - read);
+                } while (read < fileStream.Length);
 
-                var @string = new UTF8Encoding().GetString(array);
-                var array2 = new[]
+                var text = new UTF8Encoding().GetString(buffer);
+                var fields = text.Split(new[] { StatusStrings.Separator }, StringSplitOptions.None);
+                if (fields.Length >= 2)
                 {
-                    StatusStrings.Separator
-                };
-                var array3 = @string.Split(array2, StringSplitOptions.None);
-                if (array3.Length >= 2)
-                {
-                    if (!m_bFistReadFinished)
+                    if (!m_bFirstReadFinished)
                     {
-                        m_lfPercent = Convert.ToDouble(array3[0]);
-                        m_strErrorInfo = array3[2];
-                        m_strInputFilePath = array3[3];
-                        m_strOutputFilePath = array3[4];
-                        m_strTempPath = array3[5];
-                        m_strLogPath = array3[6];
-                        m_strSubFormat = array3[7];
-                        m_strPassword = array3[8];
-                        m_strPages = array3[9];
-                        m_strEnableSplit = array3[10];
-                        m_strImgQuality = array3[11];
-                        if (array3.Length > 12)
+                        m_lfPercent = Convert.ToDouble(fields[0]);
+                        m_strErrorInfo = fields[2];
+                        m_strInputFilePath = fields[3];
+                        m_strOutputFilePath = fields[4];
+                        m_strTempPath = fields[5];
+                        m_strLogPath = fields[6];
+                        m_strSubFormat = fields[7];
+                        m_strPassword = fields[8];
+                        m_strPages = fields[9];
+                        m_strEnableSplit = fields[10];
+                        m_strImgQuality = fields[11];
+                        if (fields.Length > 12)
                         {
-                            m_strImgResolution = array3[12];
-                            m_strPdf2WordFormatFirst = array3[13];
-                            m_strPdf2ExcelWorksheetMerge = array3[14];
-                            m_strExcel2PdfAllColumnsInOnePagePerSheet = array3[15];
-                            m_strExcel2PdfOnePagePerSheet = array3[16];
-                            m_strPdfCompressOption = array3[17];
-                            m_strPic2PdfFitPage = array3[18];
-                            m_strPic2PdfPageDirection = array3[19];
-                            m_strPdfSplitOption = array3[20];
-                            m_strPdfSplitPages = array3[21];
-                            m_strPdfCompressFileSize = array3[22];
-                            m_strPdfCompressLowerImageQuality = array3[23];
-                            m_strPdf2ExcelFormatFirst = array3[24];
-                            m_mapAttributes["pdf2excel.default.filter"] = array3[25];
-                            m_mapAttributes[""] = array3[26];
-                            m_mapAttributes["pageanndtation.option.pagerange"] = array3[27];
-                            m_mapAttributes["pageanndtation.option.page.all"] = array3[28];
-                            m_mapAttributes[""] = array3[29];
-                            m_mapAttributes["pdfsplit.option.splitbysize"] = array3[30];
-                            m_mapAttributes["output.eml.attachment"] = array3[31];
-                            m_mapAttributes["pdfextract_images_option_subformat"] = array3[32];
-                            m_mapAttributes["slide.output.png"] = array3[33];
-                            m_mapAttributes["excel2pdf.option.split.xlsx"] = array3[34];
-                            m_mapAttributes["watermark.option.all.pages"] = array3[35];
-                            m_mapAttributes["watermark.option.location.preset"] = array3[36];
-                            m_mapAttributes["text"] = array3[37];
-                            m_mapAttributes["omd"] = array3[38];
-                            m_mapAttributes["otd"] = array3[39];
-                            m_mapAttributes["Date"] = array3[40];
-                            m_mapAttributes["HourClock"] = array3[41];
-                            m_mapAttributes["MinNumber"] = array3[42];
-                            m_mapAttributes["bg.pdf.format.png"] = array3[43];
-                            for (var i = 44; i < array3.Length - 2; i += 3)
+                            m_strImgResolution = fields[12];
+                            m_strPdf2WordFormatFirst = fields[13];
+                            m_strPdf2ExcelWorksheetMerge = fields[14];
+                            m_strExcel2PdfAllColumnsInOnePagePerSheet = fields[15];
+                            m_strExcel2PdfOnePagePerSheet = fields[16];
+                            m_strPdfCompressOption = fields[17];
+                            m_strPic2PdfFitPage = fields[18];
+                            m_strPic2PdfPageDirection = fields[19];
+                            m_strPdfSplitOption = fields[20];
+                            m_strPdfSplitPages = fields[21];
+                            m_strPdfCompressFileSize = fields[22];
+                            m_strPdfCompressLowerImageQuality = fields[23];
+                            m_strPdf2ExcelFormatFirst = fields[24];
+                            m_mapAttributes["pdf2excel.default.filter"] = fields[25];
+                            m_mapAttributes[""] = fields[26];
+                            m_mapAttributes["pageanndtation.option.pagerange"] = fields[27];
+                            m_mapAttributes["pageanndtation.option.page.all"] = fields[28];
+                            m_mapAttributes[""] = fields[29];
+                            m_mapAttributes["pdfsplit.option.splitbysize"] = fields[30];
+                            m_mapAttributes["output.eml.attachment"] = fields[31];
+                            m_mapAttributes["pdfextract_images_option_subformat"] = fields[32];
+                            m_mapAttributes["slide.output.png"] = fields[33];
+                            m_mapAttributes["excel2pdf.option.split.xlsx"] = fields[34];
+                            m_mapAttributes["watermark.option.all.pages"] = fields[35];
+                            m_mapAttributes["watermark.option.location.preset"] = fields[36];
+                            m_mapAttributes["text"] = fields[37];
+                            m_mapAttributes["omd"] = fields[38];
+                            m_mapAttributes["otd"] = fields[39];
+                            m_mapAttributes["Date"] = fields[40];
+                            m_mapAttributes["HourClock"] = fields[41];
+                            m_mapAttributes["MinNumber"] = fields[42];
+                            m_mapAttributes["bg.pdf.format.png"] = fields[43];
+                            for (var i = 44; i < fields.Length - 2; i += 3)
                             {
-                                string item = array3[i];
-                                var item2 = "";
-                                var item3 = "";
-                                if (i + 1 < array3.Length - 1)
+                                string inputPath = fields[i];
+                                var password = "";
+                                var pages = "";
+                                if (i + 1 < fields.Length - 1)
                                 {
-                                    item2 = array3[i + 1];
+                                    password = fields[i + 1];
                                 }
 
-                                if (i + 2 < array3.Length - 1)
+                                if (i + 2 < fields.Length - 1)
                                 {
-                                    item3 = array3[i + 2];
+                                    pages = fields[i + 2];
                                 }
 
-                                m_vtInputPaths.Add(item);
-                                m_vtPasswords.Add(item2);
-                                m_vtPages.Add(item3);
+                                m_vtInputPaths.Add(inputPath);
+                                m_vtPasswords.Add(password);
+                                m_vtPages.Add(pages);
                             }
                         }
 
-                        m_bFistReadFinished = true;
+                        m_bFirstReadFinished = true;
                     }
 
                     fileStream.Close();
@@ -312,5 +308,5 @@ internal class StatusFile
 
     public FileStream m_log;
 
-    public bool m_bFistReadFinished;
+    public bool m_bFirstReadFinished;
 }
