@@ -18,46 +18,38 @@ namespace PDFRuntime
             var list = new List<int>();
             try
             {
-                var separator = new[]
+                var parts = pageSet.Split(',');
+                for (var i = 0; i < parts.Length; i++)
                 {
-                    ','
-                };
-                var array = pageSet.Split(separator);
-                for (var i = 0; i < array.Length; i++)
-                {
-                    int num;
-                    if (!array[i].Contains("-") && int.TryParse(array[i].Trim(), out num))
+                    int page;
+                    if (!parts[i].Contains("-") && int.TryParse(parts[i].Trim(), out page))
                     {
-                        if (count == -1 || num <= count)
+                        if (count == -1 || page <= count)
                         {
-                            list.Add(num);
+                            list.Add(page);
                         }
 
                         continue;
                     }
 
-                    if (!array[i].Contains("-"))
+                    if (!parts[i].Contains("-"))
                     {
                         continue;
                     }
 
-                    var num2 = 0;
-                    var num3 = 0;
-                    var separator2 = new[]
+                    var first = 0;
+                    var last = 0;
+                    var range = parts[i].Split('-');
+                    int.TryParse(range[0], out first);
+                    int.TryParse(range[1], out last);
+                    if (first >= last)
                     {
-                        '-'
-                    };
-                    var array2 = array[i].Split(separator2);
-                    int.TryParse(array2[0], out num2);
-                    int.TryParse(array2[1], out num3);
-                    if (num2 >= num3)
-                    {
-                        var temp = num2;
-                        num2 = num3;
-                        num3 = temp;
+                        var temp = first;
+                        first = last;
+                        last = temp;
                     }
 
-                    for (var j = num2; j <= num3; j++)
+                    for (var j = first; j <= last; j++)
                     {
                         if (j <= 0 || (j > count && count != -1) || list.Contains(j))
                         {
@@ -81,69 +73,60 @@ namespace PDFRuntime
         public static int[] GetPageList(string pageRange)
         {
             var arrayList = new ArrayList();
-            var separator = new[]
-            {
-                ','
-            };
-            var array = pageRange.Split(separator);
-            foreach (var text in array)
+            foreach (var text in pageRange.Split(','))
             {
                 if (text != "")
                 {
-                    var separator2 = new[]
+                    var range = text.Split('-');
+                    if (range.Length == 1)
                     {
-                        '-'
-                    };
-                    var array2 = text.Split(separator2);
-                    if (array2.Length == 1)
-                    {
-                        if (array2[0] != "")
+                        if (range[0] != "")
                         {
-                            arrayList.Add(int.Parse(array2[0]));
+                            arrayList.Add(int.Parse(range[0]));
                         }
                     }
-                    else if (array2.Length > 1)
+                    else if (range.Length > 1)
                     {
-                        var num = 0;
-                        var num2 = 0;
-                        if (array2[0] != "")
+                        var first = 0;
+                        var last = 0;
+                        if (range[0] != "")
                         {
-                            num = int.Parse(array2[0]);
+                            first = int.Parse(range[0]);
                         }
 
-                        if (array2[1] != "")
+                        if (range[1] != "")
                         {
-                            num2 = int.Parse(array2[1]);
+                            last = int.Parse(range[1]);
                         }
 
-                        if (num == 0 || num2 == 0)
+                        if (first == 0 || last == 0)
                         {
-                            if (num != num2)
+                            if (first != last)
                             {
-                                if (num == 0)
+                                if (first == 0)
                                 {
-                                    arrayList.Add(num2);
+                                    arrayList.Add(last);
                                 }
                                 else
                                 {
-                                    arrayList.Add(num);
+                                    arrayList.Add(first);
                                 }
                             }
                         }
-                        else if (num == num2)
+                        else if (first == last)
                         {
-                            arrayList.Add(num);
+                            arrayList.Add(first);
                         }
-                        else if (num < num2)
+                        else if (first < last)
                         {
-                            for (var j = num; j <= num2; j++)
+                            for (var j = first; j <= last; j++)
                             {
                                 arrayList.Add(j);
                             }
                         }
                         else
                         {
-                            for (var k = num; k >= num2; k--)
+                            for (var k = first; k >= last; k--)
                             {
                                 arrayList.Add(k);
                             }
