@@ -355,8 +355,7 @@ class ConverterHelper
     {
         Aspose.Pdf.Document doc = (inputPassword.Length > 0) ? new Aspose.Pdf.Document(inputPath, inputPassword) : new Aspose.Pdf.Document(inputPath);
 
-        HashSet<int> pageNoSet = new HashSet<int>();
-        pageNoSet = GetPagesNumberSet(pages, doc.Pages.Count);
+        HashSet<int> pageNoSet = GetPagesNumberSet(pages, doc.Pages.Count);
 
         if (pageNoSet.Count != doc.Pages.Count)
         {

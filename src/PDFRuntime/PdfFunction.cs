@@ -38,8 +38,7 @@ namespace PDFRuntime
                     ConverterHelper.AddImgWaterMark(doc, waterMarkText);
                 }
 
-                HashSet<int> set = new HashSet<int>();
-                set = ConverterHelper.GetPagesNumberSet(sf.m_strPages, doc.Pages.Count);
+                HashSet<int> set = ConverterHelper.GetPagesNumberSet(sf.m_strPages, doc.Pages.Count);
 
 
                 sf.SetPercent(1, 1, 20);
@@ -178,8 +177,7 @@ namespace PDFRuntime
                     doc = new Document(sf.m_strInputFilePath);
                 }
 
-                HashSet<int> set = new HashSet<int>();
-                set = ConverterHelper.GetPagesNumberSet(sf.m_strPages, doc.Pages.Count);
+                HashSet<int> set = ConverterHelper.GetPagesNumberSet(sf.m_strPages, doc.Pages.Count);
 
                 if (set.Count != doc.Pages.Count)
                 {
@@ -443,8 +441,7 @@ namespace PDFRuntime
                         docResult = new Document(strFilePath);
                     }
 
-                    HashSet<int> set = new HashSet<int>();
-                    set = ConverterHelper.GetPagesNumberSet(strPages, docResult.Pages.Count);
+                    HashSet<int> set = ConverterHelper.GetPagesNumberSet(strPages, docResult.Pages.Count);
                     if (set.Count != docResult.Pages.Count)
                     {
                         Document docTemp = new Document();

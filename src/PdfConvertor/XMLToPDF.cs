@@ -1,6 +1,5 @@
 using System;
 using System.Drawing.Imaging;
-using System.IO;
 
 namespace PdfConvertor
 {
@@ -11,7 +10,6 @@ namespace PdfConvertor
             int ret = 0;
             try
             {
-                output.Replace(Path.GetExtension(output), "");
                 Aspose.Pdf.Document document = new Aspose.Pdf.Document();
                 document.BindXml(input);
                 Aspose.Pdf.Page page = (Aspose.Pdf.Page)document.GetObjectById("/Document/Page[0]/Paragraphs/Paragraph[0]/Text");

@@ -4,7 +4,6 @@
  */
 using System;
 using System.Runtime.CompilerServices;
-using System.IO;
 
 namespace PdfRuntimeConversion
 {
@@ -14,10 +13,9 @@ namespace PdfRuntimeConversion
         public static int ConvertXmlToPdf(string xmlPath, string pdfPath)
         {
             // Stays 0 unless the catch block runs.
-            int i = 0;
+            int result = 0;
             try
             {
-                string v2 = pdfPath.Replace(Path.GetExtension(pdfPath), "");
                 global::Aspose.Pdf.Document document = new global::Aspose.Pdf.Document();
                 // Must come before GetObjectById, since the objects being looked up come from this
                 // XML.
@@ -32,9 +30,9 @@ namespace PdfRuntimeConversion
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
-                i = -1;
+                result = -1;
             }
-            return i;
+            return result;
         }
     }
 }
